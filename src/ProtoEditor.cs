@@ -8,13 +8,13 @@ using System.Runtime;
 
 namespace WFDialogsProtoLibs
    {
-   public delegate int AcfGetIntEventHandler(int inV);
-   public delegate void AcfWriteIntEventHandler(int inV, int val);
-   public delegate string AcfGetStringEventHandler(int inV);
-   public delegate void AcfWriteStringEventHandler(int inV, string val);
-   public delegate void ShowAppHelpEventHandler(int HelpTopicID);
-   public delegate void SetHelpTopicEventHandler(Control C, int HelpTopicID);
-   public delegate int GetHelpTopicEventHandler(Control C);
+   public delegate int AcfGetIntEventHandler(string key, int defaultValue);
+   public delegate void AcfWriteIntEventHandler(string key, int value);
+   public delegate string AcfGetStringEventHandler(string key, string defaultValue, out string value, int maxLength);
+   public delegate void AcfWriteStringEventHandler(string key, string value);
+   public delegate void ShowAppHelpEventHandler();
+   public delegate void SetHelpTopicEventHandler(int HelpTopicID);
+   public delegate int GetHelpTopicEventHandler();
 
    /// <summary>
    /// Opens the library dialog on its own connection and transaction and commits only when the

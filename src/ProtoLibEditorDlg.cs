@@ -30,12 +30,12 @@ namespace WFDialogsProtoLibs
 		private OleDbDataAdapter				m_DAProtoParMean	=	new OleDbDataAdapter();
 
 		private BindingSource					m_BSProtoLib		=	new	BindingSource();
-		private BindingSource					m_BSProto			=	new	BindingSource();
-		private BindingSource					m_BSProtoPar		=	new	BindingSource();
-		private BindingSource					m_BSProtoParSubst	=	new	BindingSource();
+		private BindingSource					m_BSProto			=	new	AddNewBindingSource();
+		private BindingSource					m_BSProtoPar		=	new	AddNewBindingSource();
+		private BindingSource					m_BSProtoParSubst	=	new	AddNewBindingSource();
 		private BindingSource					m_BSProtoSubst		=	new	BindingSource();
 		private BindingSource					m_BSProtoParType	=	new	BindingSource();
-		private BindingSource					m_BSProtoCategory	=	new	BindingSource();
+		private BindingSource					m_BSProtoCategory	=	new	AddNewBindingSource();
 		private BindingSource					m_BSProtoParMean	=	new	BindingSource();
 
 		private static bool						m_isinit;
@@ -146,6 +146,10 @@ namespace WFDialogsProtoLibs
 			FillTProtoParMean();
 			m_BSProtoParMean.DataSource = m_ProtoDS.Tables["TProtoParMean"];
 
+			// Номенклатура и товары только читаются: из них выбирают диалоги выбора ProtoSubstDlg
+			FillNNomenclature();
+			FillNGoods();
+
 			// Установка столбцов в таблицах представления 
 			SetProtoColumns();
 			SetProtoParColumns();
@@ -202,11 +206,12 @@ namespace WFDialogsProtoLibs
 
 			ForeignKeyConstraint fkc1	=	rel1.ChildKeyConstraint;
 			// Cascade means deleting or re-keying a parameter row deletes or re-keys its value-set
-			// rows in the DataSet. AcceptRejectRule.Cascade also carries AcceptChanges and
-			// RejectChanges down to them.
+			// rows in the DataSet. AcceptChanges and RejectChanges are not carried down
+			// (AcceptRejectRule.None): a table accepted after its own write must not accept or
+			// reject its child rows that are not written yet.
 			fkc1.DeleteRule				=	Rule.Cascade;
 			fkc1.UpdateRule				=	Rule.Cascade;
-			fkc1.AcceptRejectRule		=	AcceptRejectRule.Cascade;
+			fkc1.AcceptRejectRule		=	AcceptRejectRule.None;
 
 				// Связь между TProtoParType и TProtoPar 
 			DataColumn[] parent2		= new DataColumn[2];
@@ -228,7 +233,7 @@ namespace WFDialogsProtoLibs
 
 			fkc2.DeleteRule				=	Rule.Cascade;
 			fkc2.UpdateRule				=	Rule.Cascade;
-			fkc2.AcceptRejectRule		=	AcceptRejectRule.Cascade;
+			fkc2.AcceptRejectRule		=	AcceptRejectRule.None;
 
 				// Связь между TProtoParType и TProtoSubst 
 			DataColumn[] parent3		= new DataColumn[1];
@@ -248,7 +253,7 @@ namespace WFDialogsProtoLibs
 
 			fkc3.DeleteRule				=	Rule.Cascade;
 			fkc3.UpdateRule				=	Rule.Cascade;
-			fkc3.AcceptRejectRule		=	AcceptRejectRule.Cascade;
+			fkc3.AcceptRejectRule		=	AcceptRejectRule.None;
 
 				// Связь между TProto и TProtoPar 
 			DataColumn[] parent4		= new DataColumn[2];
@@ -268,7 +273,7 @@ namespace WFDialogsProtoLibs
 
 			fkc4.DeleteRule				=	Rule.Cascade;
 			fkc4.UpdateRule				=	Rule.Cascade;
-			fkc4.AcceptRejectRule		=	AcceptRejectRule.Cascade;
+			fkc4.AcceptRejectRule		=	AcceptRejectRule.None;
 
 				// Связь между TProtoCategory и TProtoPar 
 			DataColumn parent5			=	m_ProtoDS.Tables["TProtoCategory"].Columns["ID"];
@@ -285,7 +290,7 @@ namespace WFDialogsProtoLibs
 			// where Cascade would delete those parameters along with it.
 			fkc5.DeleteRule				=	Rule.None;
 			fkc5.UpdateRule				=	Rule.None;
-			fkc5.AcceptRejectRule		=	AcceptRejectRule.Cascade;
+			fkc5.AcceptRejectRule		=	AcceptRejectRule.None;
 			
 			DataColumn parent6			=	m_ProtoDS.Tables["TProtoParMean"].Columns["ID"];
 
@@ -299,7 +304,7 @@ namespace WFDialogsProtoLibs
 
 			fkc6.DeleteRule				=	Rule.None;
 			fkc6.UpdateRule				=	Rule.None;
-			fkc6.AcceptRejectRule		=	AcceptRejectRule.Cascade;
+			fkc6.AcceptRejectRule		=	AcceptRejectRule.None;
 
 		}
 
@@ -790,6 +795,52 @@ namespace WFDialogsProtoLibs
 			return	true;
 		}
 		
+		private bool FillNNomenclature()
+		{
+			m_ProtoDS.Tables.Add(new DataTable("NNomenclature"));
+
+			String SQLSelectNNomenclature	=	"SELECT ID, Name, KindID FROM NNomenclature ORDER BY Name ";
+
+			m_cmd.CommandText				=	SQLSelectNNomenclature;
+			m_DANNomeclature.SelectCommand	=	m_cmd;
+
+			try
+			{
+				m_DANNomeclature.FillSchema(m_ProtoDS, SchemaType.Source, "NNomenclature");
+				m_DANNomeclature.Fill(m_ProtoDS, "NNomenclature");
+			}
+			catch	(Exception	ex)
+			{
+				MessageBox.Show(ex.ToString(), "ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return false;
+			}
+
+			return	true;
+		}
+
+		private bool FillNGoods()
+		{
+			m_ProtoDS.Tables.Add(new DataTable("NGoods"));
+
+			String SQLSelectNGoods			=	"SELECT ID, Name FROM NGoods ORDER BY Name ";
+
+			m_cmd.CommandText				=	SQLSelectNGoods;
+			m_DANGoods.SelectCommand		=	m_cmd;
+
+			try
+			{
+				m_DANGoods.FillSchema(m_ProtoDS, SchemaType.Source, "NGoods");
+				m_DANGoods.Fill(m_ProtoDS, "NGoods");
+			}
+			catch	(Exception	ex)
+			{
+				MessageBox.Show(ex.ToString(), "ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return false;
+			}
+
+			return	true;
+		}
+
 		private bool FillTProtoParKind()
 		{
 			m_ProtoDS.Tables.Add(new DataTable("TProtoParKind"));
@@ -1467,6 +1518,12 @@ namespace WFDialogsProtoLibs
 		{
 			bool bCheck = false;
 			DataTable changes;
+
+			// Правка ячейки и запись, добавленная навигатором, принимаются в таблицы до проверки и записи
+			dgvProto.EndEdit();
+			dgvProtoPar.EndEdit();
+			m_BSProto.EndEdit();
+			m_BSProtoPar.EndEdit();
 
 			// GetChanges returns null when the table has no added, changed or deleted rows. Each
 			// block below relies on that to skip a table.

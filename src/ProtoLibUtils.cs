@@ -34,9 +34,101 @@ namespace WFDialogsProtoLibs
 			m_Value = Value;
 		}
 	}
+	//--- OneKind -----------------------------
+	/// <summary>
+	/// Вид подстановки в списке видов ProtoSubstDlg (DisplayMember "Name", ValueMember "ID").
+	/// </summary>
+	public class OneKind
+	{
+		int m_ID;
+		string m_Name;
+		public int ID { get { return m_ID; } }
+		public string Name { get { return m_Name; } }
+		public OneKind(int ID, string Name)
+		{
+			m_ID = ID;
+			m_Name = Name;
+		}
+	}
+	//--- RetOutItem --------------------------
+	/// <summary>
+	/// Элемент, выбранный в SelFromNomenclatureDlg или SelFromGoodsDlg.
+	/// </summary>
+	public class RetOutItem
+	{
+		int m_ID;
+		string m_Name;
+		public int ID { get { return m_ID; } }
+		public string Name { get { return m_Name; } }
+		public RetOutItem(int ID, string Name)
+		{
+			m_ID = ID;
+			m_Name = Name;
+		}
+	}
+	//--- AddNewBindingSource ------------------
+	/// <summary>
+	/// BindingSource, в котором добавленная AddNew запись становится текущей, как в .NET, и
+	/// появляется в гриде один раз. BindingSource из Mono позицию при AddNew не меняет, а DataView
+	/// из Mono, принимая добавленную запись, ещё раз сообщает ItemAdded; код диалогов заполняет
+	/// Current. В .NET оба исправления ничего не меняют.
+	/// </summary>
+	public class AddNewBindingSource : BindingSource
+	{
+		object m_Added;
+
+		public override object AddNew()
+		{
+			object o = base.AddNew();
+			m_Added = o;
+			Position = IndexOf(o);
+			return o;
+		}
+
+		protected override void OnListChanged(System.ComponentModel.ListChangedEventArgs e)
+		{
+			if (e.ListChangedType == System.ComponentModel.ListChangedType.ItemAdded && m_Added != null && e.NewIndex < Count && this[e.NewIndex] == m_Added)
+			{
+				m_Added = null;
+				e = new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged, e.NewIndex);
+			}
+			base.OnListChanged(e);
+		}
+	}
 	//--- ProtoLibUtils -----------------------
 	internal class ProtoLibUtils
 	{
+		/// <summary>
+		/// Место и размер окна из настроек; окно возвращается в пределы рабочей области экрана,
+		/// как в ProtoSubstDlg.ReadACF.
+		/// </summary>
+		public static void ReadFormPlace(Form F, string Name, AcfGetIntEventHandler AcfGetIntEvent)
+		{
+			int x = AcfGetIntEvent(Name + ".Form.Location.X", F.Location.X);
+			int y = AcfGetIntEvent(Name + ".Form.Location.Y", F.Location.Y);
+			int w = AcfGetIntEvent(Name + ".Form.Width", F.Width);
+			int h = AcfGetIntEvent(Name + ".Form.Height", F.Height);
+
+			int W = Screen.PrimaryScreen.WorkingArea.Width;
+			int H = Screen.PrimaryScreen.WorkingArea.Height;
+			if (w > W) w = W;
+			if (h > H) h = H;
+			if (x < 0 || (x + w) < 0) x = 0;
+			if (x > W || (x + w) > W) x = W - w;
+			if (y < 0 || (y + h) < 0) y = 0;
+			if (y > H || (y + h) > H) y = H - h;
+
+			F.Location = new System.Drawing.Point(x, y);
+			F.Width = w;
+			F.Height = h;
+		}
+		public static void WriteFormPlace(Form F, string Name, AcfWriteIntEventHandler AcfWriteIntEvent)
+		{
+			AcfWriteIntEvent(Name + ".Form.Location.X", F.Location.X);
+			AcfWriteIntEvent(Name + ".Form.Location.Y", F.Location.Y);
+			AcfWriteIntEvent(Name + ".Form.Width", F.Width);
+			AcfWriteIntEvent(Name + ".Form.Height", F.Height);
+		}
 	}
 	//--- AdaBuild ----------------------------
 	/// <summary>

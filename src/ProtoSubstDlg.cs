@@ -83,8 +83,8 @@ namespace WFDialogsProtoLibs
 
         private BindingSource m_BSProtoLib = new BindingSource();
 
-        private BindingSource m_BSProtoParType = new BindingSource();
-        private BindingSource m_BSProtoSubst = new BindingSource();
+        private BindingSource m_BSProtoParType = new AddNewBindingSource();
+        private BindingSource m_BSProtoSubst = new AddNewBindingSource();
 
         private BindingSource m_BSProtoParKind = new BindingSource();
 
