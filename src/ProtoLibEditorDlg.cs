@@ -1190,9 +1190,9 @@ namespace WFDialogsProtoLibs
 				// ProtoFullPath may hold the placeholder <PROTO>, which is replaced with
 				// ProtoPath. The stored path is upper-cased first, so a lower-case placeholder is
 				// matched too. For example, with ProtoPath "D:\Lib" the value "<PROTO>\Std"
-				// becomes "D:\Lib\STD", and a trailing backslash is then added.
+				// becomes "D:\Lib\STD", and a trailing directory separator is then added.
 				LibPath = ((string)rowView["ProtoFullPath"]).ToUpper().Replace("<PROTO>", ProtoPath);
-				if (LibPath.LastIndexOf('\\') != LibPath.Length - 1) LibPath = LibPath + '\\';
+				if (LibPath.LastIndexOf(Path.DirectorySeparatorChar) != LibPath.Length - 1) LibPath = LibPath + Path.DirectorySeparatorChar;
 			}
 
 			//Для таблицы TProto устанавливаем фильтрацию по LibID
@@ -1218,6 +1218,7 @@ namespace WFDialogsProtoLibs
 			SetParDefault();
 
 			UpdateProtoPic();
+			UpdateProtoParPic();
 		}
 
 		private void	UpdateProtoPic()
@@ -1239,10 +1240,10 @@ namespace WFDialogsProtoLibs
 
 				filename	=	LibPath + filename;
 
-				// When the file is missing, the old picture stays on screen rather than being
-				// cleared.
+				// When the file is missing, no picture is shown.
 				if (!(new FileInfo(filename).Exists))
 				{
+					picProtoPic.Image = null;
 					return;
 				}
 
@@ -1292,6 +1293,7 @@ namespace WFDialogsProtoLibs
 
 				if (!(new FileInfo(filename).Exists))
 				{
+					picProtoParPic.Image = null;
 					return;
 				}
 
@@ -1668,6 +1670,9 @@ namespace WFDialogsProtoLibs
 			DataRowView	drv		=	(DataRowView)m_BSProto.Current;
 			drv["ProtoID"]		=	protoID;
 			drv["LibID"]		=	cLibID;
+			drv.EndEdit();
+			// Выбор строки сработал, когда у неё ещё не было ProtoID: параметры фильтруются заново
+			ChangeCurrentProtoID(cLibID, protoID);
 		}
 
 		private void bnProtoDeleteItem_Click(object sender, EventArgs e)
@@ -1742,6 +1747,7 @@ namespace WFDialogsProtoLibs
 			// Index 0 is the first category in the binding source's current order. The select
 			// orders categories by Sort.
 			drv["CategoryID"]	=	(int)((DataRowView)m_BSProtoCategory[0])["ID"]; // первая категория
+			drv.EndEdit();
 		}
 
 		private void bnProtoParAddNewItem_Click(object sender, EventArgs e)
@@ -1931,8 +1937,8 @@ namespace WFDialogsProtoLibs
 				openFileDialog.FileName		= lpTemp + filename;
 				openFileDialog.Multiselect	= false;
 				// The dialog is given a folder and a file name separately. The full path is split
-				// at its last backslash.
-				int slashP = openFileDialog.FileName.LastIndexOf('\\');
+				// at its last directory separator.
+				int slashP = openFileDialog.FileName.LastIndexOf(Path.DirectorySeparatorChar);
 				openFileDialog.InitialDirectory = openFileDialog.FileName.Substring(0, slashP);
 				openFileDialog.FileName = openFileDialog.FileName.Substring(slashP+1);
 				openFileDialog.FilterIndex = 1;
@@ -1946,7 +1952,7 @@ namespace WFDialogsProtoLibs
 					{
 						filename =	openFileDialog.FileName.Substring(lpTemp.Length);
 						if (dgvProto.Columns[e.ColumnIndex].Name == "ProtoMacro")
-							filename = filename.Substring(0,filename.Length - 4);	// удаляем расширение
+							filename = Path.ChangeExtension(filename, null);	// удаляем расширение
 						((DataGridView)sender).Rows[e.RowIndex].Cells[e.ColumnIndex].Value	=	filename;
 	
 						UpdateProtoPic();
@@ -2029,7 +2035,7 @@ namespace WFDialogsProtoLibs
 				openFileDialog.Filter = "Файлы с картинкой (*.wmf;*.jpg;*.png)|*.wmf;*.jpg;*.png|Все файлы (*.*)|*.*||";
 				openFileDialog.FileName		= lpTemp + filename;
 				openFileDialog.Multiselect	= false;
-				int slashP = openFileDialog.FileName.LastIndexOf('\\');
+				int slashP = openFileDialog.FileName.LastIndexOf(Path.DirectorySeparatorChar);
 				openFileDialog.InitialDirectory = openFileDialog.FileName.Substring(0, slashP);
 				openFileDialog.FileName = openFileDialog.FileName.Substring(slashP+1);
 				openFileDialog.FilterIndex = 1;
@@ -2412,7 +2418,6 @@ namespace WFDialogsProtoLibs
 			// bCancel
 			// 
 			resources.ApplyResources(this.bCancel, "bCancel");
-			this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.bCancel.Name = "bCancel";
 			this.bCancel.Tag = "";
 			this.bCancel.UseVisualStyleBackColor = true;

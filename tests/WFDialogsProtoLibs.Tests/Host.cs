@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
+using WFDialogsProtoLibs;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WFDialogsProtoLibs.Tests
+{
+	/// <summary>
+	/// Plays the host application in the tests: a fresh database made from the schema, a prototype
+	/// folder, the settings store and the help topic behind the seven events.
+	/// </summary>
+	sealed class Host : IDisposable
+	{
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "protolib-" + Guid.NewGuid().ToString("N"));
+		public readonly Dictionary<string, int> Ints = new Dictionary<string, int>();
+		public readonly Dictionary<string, string> Strings = new Dictionary<string, string>();
+		public readonly List<int> HelpShown = new List<int>();
+		public int HelpTopic = 7;
+
+		public string Db { get { return Path.Combine(Folder, "proto.db"); } }
+		public string ProtoPath { get { return Path.Combine(Folder, "protos"); } }
+
+		public Host(string sql = "")
+		{
+			Directory.CreateDirectory(ProtoPath);
+			Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProtoLib.sql")) + sql);
+		}
+
+		public void Execute(string sql)
+		{
+			using (SqliteConnection c = new SqliteConnection("Data Source=" + Db))
+			{
+				c.Open();
+				using (SqliteCommand cmd = new SqliteCommand(sql, c))
+					cmd.ExecuteNonQuery();
+			}
+		}
+
+		public object Scalar(string sql)
+		{
+			using (SqliteConnection c = new SqliteConnection("Data Source=" + Db))
+			{
+				c.Open();
+				using (SqliteCommand cmd = new SqliteCommand(sql, c))
+					return cmd.ExecuteScalar();
+			}
+		}
+
+		public long Count(string sql)
+		{
+			return (long)Scalar("SELECT COUNT(*) FROM " + sql);
+		}
+
+		/// <summary>
+		/// Builds the editor as the host does and runs RunProtoLibDlg while the steps drive the windows.
+		/// </summary>
+		public bool Run(bool onlySubst, params Step[] steps)
+		{
+			ProtoLibEditor editor = new ProtoLibEditor("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Db, ProtoPath);
+			editor.AcfGetIntEvent += (key, def) => Ints.ContainsKey(key) ? Ints[key] : def;
+			editor.AcfWriteIntEvent += (key, value) => Ints[key] = value;
+			editor.AcfGetStringEvent += AcfGetString;
+			editor.AcfWriteStringEvent += (key, value) => Strings[key] = value;
+			editor.ShowAppHelpEvent += () => HelpShown.Add(HelpTopic);
+			editor.SetHelpTopicEvent += topic => HelpTopic = topic;
+			editor.GetHelpTopicEvent += () => HelpTopic;
+			return Ui.Run(() => editor.RunProtoLibDlg("ru-RU", onlySubst), steps);
+		}
+
+		string AcfGetString(string key, string def, out string value, int max)
+		{
+			value = Strings.ContainsKey(key) ? Strings[key] : def;
+			return value;
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(Folder, true);
+		}
+	}
+
+	/// <summary>
+	/// One thing a user does in a window of type FormType (or answers a message box).
+	/// </summary>
+	sealed class Step
+	{
+		public Func<Form, bool> Matches;
+		public Action<Form> Act;
+		public string Name;
+	}
+
+	/// <summary>
+	/// Drives modal windows as a user would: a timer finds the window that is open on top and
+	/// performs the next step on it through the message loop, so that the step may itself open a
+	/// modal window for the steps that follow.
+	/// </summary>
+	static class Ui
+	{
+		public static Step On<T>(Action<T> act) where T : Form
+		{
+			return new Step { Name = typeof(T).Name, Matches = f => f is T, Act = f => act((T)f) };
+		}
+
+		/// <summary>
+		/// Answers the message box that is open with the button of that result.
+		/// </summary>
+		public static Step Answer(DialogResult answer)
+		{
+			return new Step
+			{
+				Name = "MessageBox " + answer,
+				Matches = IsMessageBox,
+				Act = f => ButtonOf(f, answer.ToString()).PerformClick()
+			};
+		}
+
+		static bool IsMessageBox(Form f)
+		{
+			return f.GetType().Name == "MessageBoxForm";
+		}
+
+		static Button ButtonOf(Form f, string text)
+		{
+			foreach (Control c in f.Controls)
+				if (c is Button && c.Text == text)
+					return (Button)c;
+			throw new InvalidOperationException("no button " + text + " in " + f.Text);
+		}
+
+		public static T Run<T>(Func<T> start, params Step[] steps)
+		{
+			Queue<Step> queue = new Queue<Step>(steps);
+			Stack<Form> acting = new Stack<Form>();
+			Exception error = null;
+			DateTime deadline = DateTime.Now.AddSeconds(20);
+			Timer timer = new Timer();
+			timer.Interval = 20;
+			timer.Tick += (s, e) =>
+			{
+				Form top = null;
+				foreach (Form f in Application.OpenForms)
+					if (f.Visible)
+						top = f;
+				if (top == null || (acting.Count > 0 && acting.Peek() == top))
+					return;
+				if (error == null && DateTime.Now > deadline)
+					error = new TimeoutException("window " + top.GetType().Name + " '" + top.Text + "' still open; next step: " + (queue.Count > 0 ? queue.Peek().Name : "none"));
+				if (error != null)
+				{
+					Abort(top);
+					return;
+				}
+				if (queue.Count == 0 || !queue.Peek().Matches(top))
+				{
+					if (IsMessageBox(top))
+						error = new InvalidOperationException("unexpected message box '" + top.Text + "' waiting for " + (queue.Count > 0 ? queue.Peek().Name : "nothing"));
+					return;
+				}
+				Step step = queue.Dequeue();
+				acting.Push(top);
+				deadline = DateTime.Now.AddSeconds(10);
+				top.BeginInvoke((MethodInvoker)delegate
+				{
+					try
+					{
+						step.Act(top);
+					}
+					catch (Exception ex)
+					{
+						if (error == null)
+							error = new InvalidOperationException("step " + step.Name + " failed", ex);
+					}
+					finally
+					{
+						acting.Pop();
+					}
+				});
+			};
+			timer.Start();
+			T result;
+			try
+			{
+				result = start();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+			if (error != null)
+				throw error;
+			Assert.True(queue.Count == 0, "steps left: " + queue.Count);
+			return result;
+		}
+
+		static void Abort(Form f)
+		{
+			if (IsMessageBox(f))
+			{
+				ButtonOf(f, f.Controls.Count > 1 ? "Cancel" : "OK").PerformClick();
+				return;
+			}
+			f.DialogResult = DialogResult.Cancel;
+			f.Close();
+		}
+
+		/// <summary>
+		/// A control of the form by its name, as the designer code names it.
+		/// </summary>
+		public static T Find<T>(Control f, string name) where T : Control
+		{
+			return (T)f.Controls.Find(name, true)[0];
+		}
+
+		/// <summary>
+		/// A tool strip item (navigator button, menu item) of the form by its name.
+		/// </summary>
+		public static ToolStripItem Item(Control f, string name)
+		{
+			foreach (Control c in f.Controls)
+			{
+				ToolStrip ts = c as ToolStrip;
+				ToolStripItem[] found = ts == null ? new ToolStripItem[0] : ts.Items.Find(name, true);
+				if (found.Length > 0)
+					return found[0];
+				if (c.Controls.Count > 0)
+				{
+					ToolStripItem inner = Item(c, name);
+					if (inner != null)
+						return inner;
+				}
+			}
+			return null;
+		}
+
+		public static void Click(Control f, string name)
+		{
+			Control[] c = f.Controls.Find(name, true);
+			if (c.Length > 0)
+				((Button)c[0]).PerformClick();
+			else
+				Item(f, name).PerformClick();
+		}
+
+		/// <summary>
+		/// Raises the form's KeyDown as KeyPreview routes a key to it.
+		/// </summary>
+		public static void Key(Form f, Keys keys)
+		{
+			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(f, new object[] { new KeyEventArgs(keys) });
+		}
+	}
+}
