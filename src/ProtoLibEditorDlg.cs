@@ -153,6 +153,7 @@ namespace WFDialogsProtoLibs
 			// Установка столбцов в таблицах представления 
 			SetProtoColumns();
 			SetProtoParColumns();
+			ProtoLibUtils.MapComboValues(dgvProtoPar);
 
 			FillTProtoLib();
 			m_BSProtoLib.DataSource = m_ProtoDS.Tables["TProtoLib"];
@@ -954,7 +955,7 @@ namespace WFDialogsProtoLibs
 				// TProtoSubst rows ordered by SubstSort.
 				if (row.Cells["ParType"].Value	!=	null && row.Cells["ParType"].Value	!=	DBNull.Value && (int)row.Cells["ParType"].Value	>=	16)
 				{
-					DataGridViewComboBoxCell	cb	=	new DataGridViewComboBoxCell();
+					DataGridViewComboBoxCell	cb	=	new ProtoComboBoxCell();
 					cb.DisplayMember		=	"ItemName";
 					cb.ValueMember			=	"Value";
 					m_BSProtoSubst.Filter	=	"ParType = " + row.Cells["ParType"].Value.ToString();
@@ -1614,9 +1615,9 @@ namespace WFDialogsProtoLibs
 			if(dgvProto.SelectedRows.Count == 1)
 			{
 				int	protoID		=	-1;
-				// Placeholder rows have DBNull as their id. -1 is then used as the ProtoID for
-				// filtering, which matches no parameter rows.
-				if (dgvProto.SelectedRows[0].Cells["ProtoID"].Value != DBNull.Value)
+				// Placeholder rows have DBNull as their id, and a row being removed has none. -1 is
+				// then used as the ProtoID for filtering, which matches no parameter rows.
+				if (dgvProto.SelectedRows[0].Cells["ProtoID"].Value != null && dgvProto.SelectedRows[0].Cells["ProtoID"].Value != DBNull.Value)
 				{
 					protoID		=	(int)dgvProto.SelectedRows[0].Cells["ProtoID"].Value;
 				}
@@ -1689,8 +1690,9 @@ namespace WFDialogsProtoLibs
 							MessageBoxButtons.YesNo,
 							MessageBoxIcon.Question) == DialogResult.Yes)
 			{
-				dgvProto.Rows.RemoveAt(dgvProto.CurrentRow.Index);
-				// RemoveAt on the grid deletes the TProto row. The TProtoTProtoPar relation
+				m_BSProto.RemoveAt(dgvProto.CurrentRow.Index);
+				// RemoveAt on the binding source deletes the TProto row (the grid's own RemoveAt
+				// leaves the data row in place under Mono). The TProtoTProtoPar relation
 				// cascades that delete to the prototype's parameters. Parameters are written first
 				// so their rows leave the database before the prototype row they point to.
 				DataTable t1 = m_ProtoDS.Tables["TProtoPar"].GetChanges();
@@ -1774,7 +1776,7 @@ namespace WFDialogsProtoLibs
 				foreach (DataGridViewRow item in dgvProtoPar.SelectedRows)
 				{
 					if (!item.IsNewRow)
-						dgvProtoPar.Rows.RemoveAt(item.Index);
+						m_BSProtoPar.RemoveAt(item.Index);
 				}
 				// Deleted parameters are written to the database at once, without waiting for OK.
 				// Cancel does not bring them back.

@@ -95,6 +95,63 @@ namespace WFDialogsProtoLibs
 			base.OnListChanged(e);
 		}
 	}
+	//--- ProtoComboBoxCell --------------------
+	/// <summary>
+	/// Ячейка-список, которая показывает DisplayMember выбранного значения и принимает выбранный
+	/// текст как его ValueMember (без DisplayMember - текст элемента), и значение которой пишется в
+	/// строку, открытую для правки. DataGridViewComboBoxCell из Mono значение в текст и обратно не
+	/// переводит (показывает и разбирает само значение, и выбор из списка по имени кончается
+	/// ошибкой), а грид из Mono пишет ячейку в строку сразу, и связь по двум полям проверяется до
+	/// того, как записано второе; в .NET всё это делают сама ячейка и грид.
+	/// </summary>
+	public class ProtoComboBoxCell : DataGridViewComboBoxCell
+	{
+		protected override bool SetValue(int rowIndex, object value)
+		{
+			System.ComponentModel.IEditableObject row = rowIndex < 0 ? null : DataGridView.Rows[rowIndex].DataBoundItem as System.ComponentModel.IEditableObject;
+			if (row != null)
+				row.BeginEdit();
+			return base.SetValue(rowIndex, value);
+		}
+
+		protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+			System.ComponentModel.TypeConverter valueTypeConverter, System.ComponentModel.TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+		{
+			object text;
+			return Lookup(value, true, out text) ? text : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+		}
+
+		public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+			System.ComponentModel.TypeConverter formattedValueTypeConverter, System.ComponentModel.TypeConverter valueTypeConverter)
+		{
+			object value;
+			return Lookup(formattedValue, false, out value) ? value : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+		}
+
+		bool Lookup(object key, bool toText, out object found)
+		{
+			found = null;
+			if (key == null || key == DBNull.Value)
+				return false;
+			foreach (object item in DataSource != null ? ListBindingHelper.GetList(DataSource) as System.Collections.IEnumerable : Items)
+			{
+				object value = Member(item, ValueMember) ?? item;
+				object text = Member(item, DisplayMember) ?? item.ToString();
+				if (Equals(toText ? value : text, key))
+				{
+					found = toText ? text : value;
+					return true;
+				}
+			}
+			return false;
+		}
+
+		static object Member(object item, string name)
+		{
+			System.ComponentModel.PropertyDescriptor p = String.IsNullOrEmpty(name) ? null : System.ComponentModel.TypeDescriptor.GetProperties(item).Find(name, true);
+			return p == null ? null : p.GetValue(item);
+		}
+	}
 	//--- ProtoLibUtils -----------------------
 	internal class ProtoLibUtils
 	{
@@ -128,6 +185,26 @@ namespace WFDialogsProtoLibs
 			AcfWriteIntEvent(Name + ".Form.Location.Y", F.Location.Y);
 			AcfWriteIntEvent(Name + ".Form.Width", F.Width);
 			AcfWriteIntEvent(Name + ".Form.Height", F.Height);
+		}
+
+		/// <summary>
+		/// Колонки-списки грида получают ячейки ProtoComboBoxCell с теми же DataSource, DisplayMember
+		/// и ValueMember.
+		/// </summary>
+		public static void MapComboValues(DataGridView dgv)
+		{
+			foreach (DataGridViewColumn column in dgv.Columns)
+			{
+				DataGridViewComboBoxColumn col = column as DataGridViewComboBoxColumn;
+				if (col == null)
+					continue;
+				object dataSource = col.DataSource;
+				string displayMember = col.DisplayMember, valueMember = col.ValueMember;
+				col.CellTemplate = new ProtoComboBoxCell();
+				col.DataSource = dataSource;
+				col.DisplayMember = displayMember;
+				col.ValueMember = valueMember;
+			}
 		}
 	}
 	//--- AdaBuild ----------------------------

@@ -121,6 +121,7 @@ namespace WFDialogsProtoLibs
             m_BSProtoParKind.Filter = "ID>=0";
 
             SetColumns();
+            ProtoLibUtils.MapComboValues(dgvProtoParType);
 
             m_BSProtoLib.DataSource = m_ProtoDS.Tables["TProtoLib"];
 
@@ -598,10 +599,11 @@ namespace WFDialogsProtoLibs
             }
             if (CountSelRows == 0) return;
             if (MessageBox.Show("Выбранные записи будут удалены.", "Внимание!", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
-            // Removing grid rows deletes the bound data rows. The deletions are saved on close.
+            // Removing the rows from the binding source deletes the bound data rows. The deletions
+            // are saved on close.
             foreach (DataGridViewRow dr in dgvProtoSubst.SelectedRows)
             {
-                dgvProtoSubst.Rows.RemoveAt(dr.Index);
+                m_BSProtoSubst.RemoveAt(dr.Index);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using Xunit;
@@ -13,13 +14,43 @@ INSERT INTO TProto VALUES (10, 1, 'Болт', 'bolt.png', NULL, 1, NULL, NULL);
 INSERT INTO TProto VALUES (11, 2, 'Гайка', NULL, NULL, 1, NULL, NULL);
 INSERT INTO TProto VALUES (12, 1, 'Фреза', NULL, NULL, 2, NULL, NULL);
 INSERT INTO TProtoPar (ParID, ProtoID, ParName, ParType, ParSort, CategoryID, LibID, TypeLibID) VALUES (100, 10, 'L', 1, 1, 1, 1, 1);
-INSERT INTO TProtoPar (ParID, ProtoID, ParName, ParType, ParSort, CategoryID, LibID, TypeLibID) VALUES (101, 10, 'D', 1, 2, 1, 1, 1);
+INSERT INTO TProtoPar (ParID, ProtoID, ParName, ParType, ParSort, CategoryID, LibID, TypeLibID, DefValue) VALUES (101, 10, 'D', 16, 2, 1, 1, 1, 2);
+INSERT INTO TProtoParType VALUES (16, 'Материал', 1, 16, 1);
 INSERT INTO TProtoParType VALUES (20, 'Режим', 1, 20, 2);
+INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 2, 'Металл', 2, 1);
+INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1, 'Дерево', 1, 1);
 ";
 
 		static int Rows(Form f, string grid)
 		{
 			return Ui.Find<DataGridView>(f, grid).Rows.Count;
+		}
+
+		static DataGridViewRow Row(Form f, string grid, string idColumn, int id)
+		{
+			foreach (DataGridViewRow r in Ui.Find<DataGridView>(f, grid).Rows)
+				if (id.Equals(r.Cells[idColumn].Value))
+					return r;
+			throw new InvalidOperationException(grid + " has no " + idColumn + " " + id);
+		}
+
+		/// <summary>
+		/// Makes the row current and selected, as a click on it does.
+		/// </summary>
+		static DataGridViewRow Select(Form f, string grid, string idColumn, int id)
+		{
+			DataGridViewRow r = Row(f, grid, idColumn, id);
+			r.DataGridView.CurrentCell = r.Cells[idColumn];
+			return r;
+		}
+
+		static List<int> OfferedTypes(Form f)
+		{
+			List<int> ids = new List<int>();
+			foreach (DataRowView t in (BindingSource)((DataGridViewComboBoxColumn)Ui.Find<DataGridView>(f, "dgvProtoPar").Columns["ParType"]).DataSource)
+				ids.Add((int)t["ID"]);
+			ids.Sort();
+			return ids;
 		}
 
 		[Fact]
@@ -58,6 +89,95 @@ INSERT INTO TProtoParType VALUES (20, 'Режим', 1, 20, 2);
 					Ui.Click(f, "bCancel");
 				})));
 				Assert.Equal(0L, host.Count("TProto WHERE ProtoID = 14"));
+			}
+		}
+	
+		[Fact]
+		public void SwitchingLibraryFiltersPrototypesTypesAndDefaultFlag()
+		{
+			using (Host host = new Host(TwoLibraries))
+			{
+				Assert.True(host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
+				{
+					CheckBox useAsDefault = Ui.Find<CheckBox>(f, "chkBxUseAsDefault");
+					Assert.True(useAsDefault.Checked);
+					Assert.Equal(new List<int> { 1, 4, 16 }, OfferedTypes(f));
+
+					Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
+					Assert.Equal(1, Rows(f, "dgvProto"));
+					Assert.Equal(12, Ui.Find<DataGridView>(f, "dgvProto").Rows[0].Cells["ProtoID"].Value);
+					Assert.Equal(new List<int> { 1, 4, 16, 20 }, OfferedTypes(f));
+					Assert.False(useAsDefault.Checked);
+					Ui.Click(f, "chkBxUseAsDefault");
+					Ui.Click(f, "bOK");
+				})));
+				Assert.Equal(true, host.Scalar("SELECT UseAsDefault FROM TProtoLib WHERE LibID = 2"));
+			}
+		}
+
+		[Fact]
+		public void PrototypesAreAddedEditedAndDeleted()
+		{
+			using (Host host = new Host(TwoLibraries))
+			{
+				Assert.True(host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
+						Ui.Click(f, "bnProtoAddNewItem");
+						Ui.Click(f, "bnProtoAddNewItem");
+						Row(f, "dgvProto", "ProtoID", 13).Cells["ProtoName"].Value = "Сверло";
+						Row(f, "dgvProto", "ProtoID", 14).Cells["ProtoSort"].Value = 5;
+						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 0;
+						Select(f, "dgvProto", "ProtoID", 10);
+						Ui.Click(f, "bnProtoDeleteItem");
+					}),
+					Ui.Answer(DialogResult.Yes),
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						Assert.Equal(1, Rows(f, "dgvProto"));
+						Ui.Click(f, "bOK");
+					})));
+				Assert.Equal(1L, host.Count("TProto WHERE ProtoID = 13 AND LibID = 2 AND ProtoName = 'Сверло'"));
+				Assert.Equal(1L, host.Count("TProto WHERE ProtoID = 14 AND LibID = 2 AND ProtoSort = 5"));
+				Assert.Equal(0L, host.Count("TProto WHERE ProtoID = 10"));
+				Assert.Equal(0L, host.Count("TProtoPar WHERE ProtoID = 10"));
+			}
+		}
+
+		[Fact]
+		public void ParametersAreAddedRetypedAndDeleted()
+		{
+			using (Host host = new Host(TwoLibraries))
+			{
+				Assert.True(host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						// a type 16 parameter shows its type's values in the default column
+						DataGridViewComboBoxCell values = (DataGridViewComboBoxCell)Row(f, "dgvProtoPar", "ParID", 101).Cells["Value"];
+						Assert.Equal(new[] { "Дерево", "Металл" }, new[] { values.Items[0].ToString(), values.Items[1].ToString() });
+
+						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
+						Ui.Click(f, "bnProtoParAddNewItem");
+						Ui.Click(f, "bnProtoParAddNewItem");
+						DataGridViewRow par = Select(f, "dgvProtoPar", "ParID", 102);
+						Assert.Equal(new object[] { 12, 2, 1, 1, 1 }, new[] { par.Cells["ProtoID"].Value, par.Cells["LibID"].Value,
+							par.Cells["ParType"].Value, par.Cells["TypeLibID"].Value, par.Cells["CategoryID"].Value });
+						par.Cells["DefValue"].Value = 5.0;
+						DataGridView grid = par.DataGridView;
+						grid.CurrentCell = par.Cells["ParType"];
+						grid.BeginEdit(false);
+						((ComboBox)grid.EditingControl).SelectedValue = 20;
+						grid.EndEdit();
+						Assert.Equal(DBNull.Value, par.Cells["DefValue"].Value);
+						Assert.Equal(2, par.Cells["TypeLibID"].Value);
+						Select(f, "dgvProtoPar", "ParID", 103);
+						Ui.Click(f, "bnProtoParDeleteItem");
+					}),
+					Ui.Answer(DialogResult.Yes),
+					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK"))));
+				Assert.Equal(1L, host.Count("TProtoPar WHERE ParID = 102 AND ProtoID = 12 AND ParType = 20 AND TypeLibID = 2 AND DefValue IS NULL"));
+				Assert.Equal(0L, host.Count("TProtoPar WHERE ParID = 103"));
 			}
 		}
 	}

@@ -124,12 +124,18 @@ namespace WFDialogsProtoLibs.Tests
 			return f.GetType().Name == "MessageBoxForm";
 		}
 
+		static object MessageOf(Form f)
+		{
+			System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			return text == null ? "" : text.GetValue(f);
+		}
+
 		static Button ButtonOf(Form f, string text)
 		{
 			foreach (Control c in f.Controls)
 				if (c is Button && c.Text == text)
 					return (Button)c;
-			throw new InvalidOperationException("no button " + text + " in " + f.Text);
+			throw new InvalidOperationException("no button " + text + " in " + f.Text + ": " + MessageOf(f));
 		}
 
 		public static T Run<T>(Func<T> start, params Step[] steps)
@@ -158,7 +164,7 @@ namespace WFDialogsProtoLibs.Tests
 				if (queue.Count == 0 || !queue.Peek().Matches(top))
 				{
 					if (IsMessageBox(top))
-						error = new InvalidOperationException("unexpected message box '" + top.Text + "' waiting for " + (queue.Count > 0 ? queue.Peek().Name : "nothing"));
+						error = new InvalidOperationException("unexpected message box '" + top.Text + "': " + MessageOf(top) + "; waiting for " + (queue.Count > 0 ? queue.Peek().Name : "nothing"));
 					return;
 				}
 				Step step = queue.Dequeue();
@@ -205,7 +211,15 @@ namespace WFDialogsProtoLibs.Tests
 				ButtonOf(f, f.Controls.Count > 1 ? "Cancel" : "OK").PerformClick();
 				return;
 			}
-			f.DialogResult = DialogResult.Cancel;
+			foreach (string cancel in new[] { "bCancel", "btnCancel" })
+			{
+				Control[] c = f.Controls.Find(cancel, true);
+				if (c.Length > 0)
+				{
+					((Button)c[0]).PerformClick();
+					return;
+				}
+			}
 			f.Close();
 		}
 
@@ -238,13 +252,22 @@ namespace WFDialogsProtoLibs.Tests
 			return null;
 		}
 
+		/// <summary>
+		/// Clicks a button, check box, navigator button or menu item of the form by its name.
+		/// </summary>
 		public static void Click(Control f, string name)
 		{
 			Control[] c = f.Controls.Find(name, true);
 			if (c.Length > 0)
-				((Button)c[0]).PerformClick();
+				Raise(c[0], "OnClick", EventArgs.Empty);
 			else
 				Item(f, name).PerformClick();
+		}
+
+		static void Raise(Control c, string method, EventArgs e)
+		{
+			c.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null)
+				.Invoke(c, new object[] { e });
 		}
 
 		/// <summary>
@@ -252,8 +275,7 @@ namespace WFDialogsProtoLibs.Tests
 		/// </summary>
 		public static void Key(Form f, Keys keys)
 		{
-			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(f, new object[] { new KeyEventArgs(keys) });
+			Raise(f, "OnKeyDown", new KeyEventArgs(keys));
 		}
 	}
 }
