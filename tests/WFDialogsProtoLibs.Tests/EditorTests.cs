@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
 
@@ -178,6 +179,98 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK"))));
 				Assert.Equal(1L, host.Count("TProtoPar WHERE ParID = 102 AND ProtoID = 12 AND ParType = 20 AND TypeLibID = 2 AND DefValue IS NULL"));
 				Assert.Equal(0L, host.Count("TProtoPar WHERE ParID = 103"));
+			}
+		}
+	
+		[Fact]
+		public void LayoutLibraryAndPrototypeAreRestoredOnTheNextRun()
+		{
+			using (Host host = new Host(TwoLibraries + "INSERT INTO TProto VALUES (15, 2, 'Метчик', NULL, NULL, 2, NULL, NULL);"))
+			{
+				host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
+				{
+					f.Location = new Point(100, 60);
+					f.Size = new Size(900, 640);
+					Ui.Find<SplitContainer>(f, "splitContainer1").SplitterDistance = 320;
+					Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
+					Select(f, "dgvProto", "ProtoID", 15);
+					Ui.Click(f, "bCancel");
+				}));
+				host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
+				{
+					Assert.Equal(new Point(100, 60), f.Location);
+					Assert.Equal(new Size(900, 640), f.Size);
+					Assert.Equal(320, Ui.Find<SplitContainer>(f, "splitContainer1").SplitterDistance);
+					Assert.Equal(1, Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex);
+					Assert.Equal(15, Ui.Find<DataGridView>(f, "dgvProto").CurrentRow.Cells["ProtoID"].Value);
+					Ui.Click(f, "bCancel");
+				}));
+
+				// a place saved off the screen is brought back onto it
+				host.Ints["ProtoLibEditorDlg.Form.Location.X"] = 5000;
+				host.Ints["ProtoLibEditorDlg.Form.Location.Y"] = -300;
+				host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
+				{
+					Rectangle screen = Screen.PrimaryScreen.WorkingArea;
+					Assert.Equal(new Point(screen.Width - 900, 0), f.Location);
+					Ui.Click(f, "bCancel");
+				}));
+			}
+		}
+
+		[Fact]
+		public void HelpAndKeysReachTheHost()
+		{
+			using (Host host = new Host(TwoLibraries))
+			{
+				Assert.True(host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						Ui.Click(f, "bHelp");
+						Ui.Key(f, Keys.F1);
+						Ui.Click(f, "GroupsMenuItem");
+					}),
+					Ui.On<ProtoSubstDlg>(f =>
+					{
+						Assert.Equal(15061, host.HelpTopic);
+						Ui.Key(f, Keys.F1);
+						Ui.Key(f, Keys.Escape);
+					}),
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						Assert.Equal(7, host.HelpTopic);
+						Ui.Click(f, "bnProtoAddNewItem");
+						Ui.Key(f, Keys.Control | Keys.Enter);
+					})));
+				Assert.Equal(new List<int> { 7, 7, 15061 }, host.HelpShown);
+				Assert.Equal(1L, host.Count("TProto WHERE ProtoID = 13"));
+
+				Assert.False(host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
+				{
+					Ui.Click(f, "bnProtoAddNewItem");
+					Ui.Key(f, Keys.Escape);
+				})));
+				Assert.Equal(0L, host.Count("TProto WHERE ProtoID = 14"));
+			}
+		}
+
+		[Fact]
+		public void PrototypePictureIsShownFromTheLibraryFolder()
+		{
+			using (Host host = new Host(@"
+INSERT INTO TProto VALUES (10, 1, 'Болт', 'bolt.png', NULL, 1, NULL, NULL);
+INSERT INTO TProto VALUES (11, 2, 'Гайка', 'missing.png', NULL, 1, NULL, NULL);"))
+			{
+				using (Bitmap picture = new Bitmap(8, 8))
+					picture.Save(System.IO.Path.Combine(host.ProtoPath, "bolt.png"), System.Drawing.Imaging.ImageFormat.Png);
+				host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
+				{
+					PictureBox pic = Ui.Find<PictureBox>(f, "picProtoPic");
+					Assert.NotNull(pic.Image);
+					Select(f, "dgvProto", "ProtoID", 11);
+					Assert.Null(pic.Image);
+					Ui.Click(f, "bCancel");
+				}));
 			}
 		}
 	}

@@ -238,16 +238,20 @@ namespace WFDialogsProtoLibs.Tests
 		{
 			foreach (Control c in f.Controls)
 			{
-				ToolStrip ts = c as ToolStrip;
-				ToolStripItem[] found = ts == null ? new ToolStripItem[0] : ts.Items.Find(name, true);
-				if (found.Length > 0)
-					return found[0];
-				if (c.Controls.Count > 0)
-				{
-					ToolStripItem inner = Item(c, name);
-					if (inner != null)
-						return inner;
-				}
+				ToolStripItem found = c is ToolStrip ? Item(((ToolStrip)c).Items, name) : Item(c, name);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		static ToolStripItem Item(ToolStripItemCollection items, string name)
+		{
+			foreach (ToolStripItem item in items)
+			{
+				ToolStripItem found = item.Name == name ? item : item is ToolStripDropDownItem ? Item(((ToolStripDropDownItem)item).DropDownItems, name) : null;
+				if (found != null)
+					return found;
 			}
 			return null;
 		}
