@@ -84,6 +84,8 @@ namespace WFDialogsProtoLibs
          // 
          // dgv
          // 
+         // Записи добавляет навигатор, как в гридах редактора
+         this.dgv.AllowUserToAddRows = false;
          this.dgv.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
          this.dgv.Dock = DockStyle.Fill;
          this.dgv.Name = "dgv";

@@ -68,10 +68,11 @@ namespace WFDialogsProtoLibs
 	}
 	//--- AddNewBindingSource ------------------
 	/// <summary>
-	/// BindingSource, в котором добавленная AddNew запись становится текущей, как в .NET, и
-	/// появляется в гриде один раз. BindingSource из Mono позицию при AddNew не меняет, а DataView
-	/// из Mono, принимая добавленную запись, ещё раз сообщает ItemAdded; код диалогов заполняет
-	/// Current. В .NET оба исправления ничего не меняют.
+	/// BindingSource, в котором добавленная AddNew запись становится текущей и остаётся текущей,
+	/// когда сортировка переносит её на другое место, и появляется в гриде один раз, как в .NET.
+	/// В Mono BindingSource позицию при AddNew не меняет и за перенесённой записью не следует, а
+	/// DataView, принимая добавленную запись, ещё раз сообщает ItemAdded; код диалогов заполняет
+	/// Current. В .NET эти исправления ничего не меняют.
 	/// </summary>
 	public class AddNewBindingSource : BindingSource
 	{
@@ -92,7 +93,10 @@ namespace WFDialogsProtoLibs
 				m_Added = null;
 				e = new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged, e.NewIndex);
 			}
+			bool moveCurrent = e.ListChangedType == System.ComponentModel.ListChangedType.ItemMoved && e.OldIndex == Position;
 			base.OnListChanged(e);
+			if (moveCurrent)
+				Position = e.NewIndex;
 		}
 	}
 	//--- ProtoComboBoxCell --------------------

@@ -268,7 +268,10 @@ namespace WFDialogsProtoLibs.Tests
 				Item(f, name).PerformClick();
 		}
 
-		static void Raise(Control c, string method, EventArgs e)
+		/// <summary>
+		/// Raises an event of the control through its protected On... method, as a user's action does.
+		/// </summary>
+		public static void Raise(Control c, string method, EventArgs e)
 		{
 			c.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null)
 				.Invoke(c, new object[] { e });

@@ -1,0 +1,115 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WFDialogsProtoLibs.Tests
+{
+	/// <summary>
+	/// The categories and value-set dialogs (CategoryDlg, ValueKitDlg on CommonGridDlg), driven from the editor.
+	/// </summary>
+	public class GridDialogTests
+	{
+		static DataGridViewRow Row(Form f, string grid, string column, object value)
+		{
+			foreach (DataGridViewRow r in Ui.Find<DataGridView>(f, grid).Rows)
+				if (value.Equals(r.Cells[column].Value))
+				{
+					r.DataGridView.CurrentCell = r.Cells[column];
+					return r;
+				}
+			throw new InvalidOperationException(grid + " has no " + column + " " + value);
+		}
+
+		[Fact]
+		public void CategoriesAreAddedEditedDeletedAndKeptOnOk()
+		{
+			using (Host host = new Host())
+			{
+				Assert.True(host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "CategoryMenuItem")),
+					Ui.On<CategoryDlg>(f =>
+					{
+						f.Size = new System.Drawing.Size(500, 400);
+						Ui.Find<DataGridView>(f, "dgv").Columns["Category"].Width = 150;
+						Ui.Click(f, "bnAddNewItem");
+						Ui.Click(f, "bnAddNewItem");
+						DataGridViewRow two = Row(f, "dgv", "ID", 2);
+						two.Cells["Category"].Value = "Размеры";
+						two.Cells["Sort"].Value = 5;
+						two.Cells["Collapsed"].Value = true;
+						Row(f, "dgv", "ID", 3);
+						Ui.Click(f, "bnDeleteItem");
+					}),
+					Ui.Answer(DialogResult.Yes),
+					Ui.On<CategoryDlg>(f => Ui.Click(f, "bOK")),
+					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK"))));
+				Assert.Equal(1L, host.Count("TProtoCategory WHERE ID = 2 AND Category = 'Размеры' AND Sort = 5 AND Collapsed = 1"));
+				Assert.Equal(0L, host.Count("TProtoCategory WHERE ID = 3"));
+				Assert.Equal(150, host.Ints["CategoryDlg.dgv.ColumnWidth.Category"]);
+
+				host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "CategoryMenuItem")),
+					Ui.On<CategoryDlg>(f =>
+					{
+						Assert.Equal(new System.Drawing.Size(500, 400), f.Size);
+						Assert.Equal(150, Ui.Find<DataGridView>(f, "dgv").Columns["Category"].Width);
+						Ui.Click(f, "bnAddNewItem");
+						Ui.Click(f, "bCancel");
+					}),
+					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK")));
+				Assert.Equal(2L, host.Count("TProtoCategory"));
+			}
+		}
+
+		[Fact]
+		public void ValueSetOfAParameterIsEditedAndItsChoiceBecomesTheDefault()
+		{
+			using (Host host = new Host(@"
+INSERT INTO TProto VALUES (10, 1, 'Болт', NULL, NULL, 1, NULL, NULL);
+INSERT INTO TProtoPar (ParID, ProtoID, ParName, ParType, DefValue, ParSort, CategoryID, LibID, TypeLibID) VALUES (102, 10, 'Kit', 4, 5, 1, 1, 1, 1);
+INSERT INTO TProtoPar (ParID, ProtoID, ParName, ParType, DefValue, ParSort, CategoryID, LibID, TypeLibID) VALUES (103, 10, 'Kit2', 4, 7, 2, 1, 1, 1);
+INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (102, 5, 'пять', 1, 1);
+INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (102, 6, 'шесть', 2, 1);
+INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (103, 7, 'семь', 1, 1);"))
+			{
+				Assert.True(host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						DataGridView pars = Ui.Find<DataGridView>(f, "dgvProtoPar");
+						DataGridViewRow kit = Row(f, "dgvProtoPar", "ParID", 102);
+						Ui.Raise(pars, "OnCellContentClick", new DataGridViewCellEventArgs(pars.Columns["DefValue"].Index, kit.Index));
+					}),
+					Ui.On<ValueKitDlg>(f =>
+					{
+						DataGridView values = Ui.Find<DataGridView>(f, "dgv");
+						Assert.Equal(2, values.Rows.Count);
+						Assert.Equal(5.0, values.CurrentRow.Cells["Value"].Value);
+						Ui.Click(f, "bnAddNewItem");
+						DataGridViewRow added = values.CurrentRow;
+						added.Cells["TValue"].Value = "восемь";
+						added.Cells["Value"].Value = 8.0;
+						Row(f, "dgv", "Value", 6.0).Cells["TValue"].Value = "шесть!";
+						Row(f, "dgv", "Value", 5.0);
+						Ui.Click(f, "bnDeleteItem");
+					}),
+					Ui.Answer(DialogResult.Yes),
+					Ui.On<ValueKitDlg>(f =>
+					{
+						Row(f, "dgv", "Value", 8.0);
+						Ui.Click(f, "bOK");
+					}),
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						Assert.Equal(8.0, Row(f, "dgvProtoPar", "ParID", 102).Cells["DefValue"].Value);
+						Ui.Click(f, "bOK");
+					})));
+				Assert.Equal(8.0, host.Scalar("SELECT DefValue FROM TProtoPar WHERE ParID = 102"));
+				Assert.Equal(1L, host.Count("TProtoParSubst WHERE ParID = 102 AND LibID = 1 AND Value = 8 AND TValue = 'восемь'"));
+				Assert.Equal(1L, host.Count("TProtoParSubst WHERE ParID = 102 AND Value = 6 AND TValue = 'шесть!'"));
+				Assert.Equal(0L, host.Count("TProtoParSubst WHERE Value = 5"));
+				Assert.Equal(1L, host.Count("TProtoParSubst WHERE ParID = 103"));
+				Assert.True(host.Ints.ContainsKey("ValueKitDlg.dgv.ColumnWidth.TValue"));
+			}
+		}
+	}
+}
