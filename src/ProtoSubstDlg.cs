@@ -108,6 +108,9 @@ namespace WFDialogsProtoLibs
             bnPPTAddNewItem.Enabled = m_LibID > 0;
             bnPPTDeleteItem.Enabled = m_LibID > 0;
             dgvProtoParType.AllowUserToAddRows = m_LibID > 0;
+            // Without a library the navigator does not own the add button: Mono's BindingNavigator
+            // enables its AddNewItem again on every refresh, whatever was set above.
+            if (m_LibID <= 0) bnProtoParType.AddNewItem = null;
         }
 
         private void ProtoSubstDlg_Load(object sender, EventArgs e)
@@ -574,6 +577,9 @@ namespace WFDialogsProtoLibs
             // Selects from the whole table by ID, so the row is found even if the grid's filter or
             // sort has changed.
             DataRow[] drs = m_ProtoDS.Tables["TProtoParType"].Select("ID=" + TypeID.ToString());
+            // The grid gives up its current cell first: Mono's grid otherwise moves it onto the new
+            // row's placeholder when the last row goes, and raises UserAddedRow for it.
+            dgvProtoParType.CurrentCell = null;
             foreach (DataRow dr in drs)
             {
                 dr.Delete();
@@ -752,15 +758,17 @@ namespace WFDialogsProtoLibs
         private void comboBoxProtoKind_SelectedIndexChanged(object sender, EventArgs e)
         {
             OneKind TypeOK = (OneKind)comboBoxProtoKind.SelectedItem;
+            // Shows library 1 together with this dialog's library, and every library when the
+            // dialog has none (opened alone).
+            string Libs = m_LibID > 0 ? string.Format("(LibID={0} OR LibID={1}) and ", 1, m_LibID) : "";
             if (TypeOK.ID == -100)
             {
-                // Shows library 1 together with this dialog's library. -100 means any kind with
-                // KindID >= 0.
-                m_BSProtoParType.Filter = string.Format("(LibID={0} OR LibID={1}) and KindID >= 0", 1, m_LibID);
+                // -100 means any kind with KindID >= 0.
+                m_BSProtoParType.Filter = Libs + "KindID >= 0";
             }
             else
             {
-                m_BSProtoParType.Filter = string.Format("(LibID={0} OR LibID={1}) and KindID = {2} ", 1, m_LibID, TypeOK.ID);
+                m_BSProtoParType.Filter = Libs + string.Format("KindID = {0} ", TypeOK.ID);
             }
             // The value navigator is disabled when no type matches the filter.
             bnProtoSubst.Enabled = m_BSProtoParType.Count > 0;
@@ -1457,7 +1465,6 @@ namespace WFDialogsProtoLibs
             // btnCancel
             // 
             this.btnCancel.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Right));
-            this.btnCancel.DialogResult = DialogResult.Cancel;
             this.btnCancel.Location = new Point(535, 0);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new Size(75, 23);

@@ -49,6 +49,7 @@ namespace ExampleHost
 			editor.GetHelpTopicEvent	+=	() => m_HelpTopic;
 
 			bool saved = editor.RunProtoLibDlg("ru-RU", onlySubst);
+			editor.ProtoLibDlg.Dispose();
 
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, string> kv in m_Acf)

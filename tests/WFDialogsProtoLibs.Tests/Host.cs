@@ -69,7 +69,14 @@ namespace WFDialogsProtoLibs.Tests
 			editor.ShowAppHelpEvent += () => HelpShown.Add(HelpTopic);
 			editor.SetHelpTopicEvent += topic => HelpTopic = topic;
 			editor.GetHelpTopicEvent += () => HelpTopic;
-			return Ui.Run(() => editor.RunProtoLibDlg("ru-RU", onlySubst), steps);
+			try
+			{
+				return Ui.Run(() => editor.RunProtoLibDlg("ru-RU", onlySubst), steps);
+			}
+			finally
+			{
+				editor.ProtoLibDlg.Dispose();
+			}
 		}
 
 		string AcfGetString(string key, string def, out string value, int max)
@@ -158,6 +165,8 @@ namespace WFDialogsProtoLibs.Tests
 					error = new TimeoutException("window " + top.GetType().Name + " '" + top.Text + "' still open; next step: " + (queue.Count > 0 ? queue.Peek().Name : "none"));
 				if (error != null)
 				{
+					if (DateTime.Now > deadline.AddSeconds(30))
+						Environment.FailFast("windows still open after a failed step: " + error);
 					Abort(top);
 					return;
 				}
@@ -208,7 +217,13 @@ namespace WFDialogsProtoLibs.Tests
 		{
 			if (IsMessageBox(f))
 			{
-				ButtonOf(f, f.Controls.Count > 1 ? "Cancel" : "OK").PerformClick();
+				foreach (string answer in new[] { "No", "Cancel", "OK" })
+					foreach (Control c in f.Controls)
+						if (c.Text == answer)
+						{
+							((Button)c).PerformClick();
+							return;
+						}
 				return;
 			}
 			foreach (string cancel in new[] { "bCancel", "btnCancel" })
