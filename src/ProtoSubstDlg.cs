@@ -965,7 +965,8 @@ namespace WFDialogsProtoLibs
             if (e.KeyCode == Keys.Enter && e.Control)
             {
                 e.Handled = true;
-                btnOK_Click(sender, e);
+                // As a click on OK, which also sets DialogResult.OK, so that closing does not ask.
+                btnOK.PerformClick();
                 return;
             }
         }

@@ -234,7 +234,10 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					{
 						Assert.Equal(15061, host.HelpTopic);
 						Ui.Key(f, Keys.F1);
-						Ui.Key(f, Keys.Escape);
+						DataGridView types = Ui.Find<DataGridView>(f, "dgvProtoParType");
+						types.CurrentCell = Row(f, "dgvProtoParType", "ID", 16).Cells["ID"];
+						Ui.Click(f, "bnPPSAddNewItem");
+						Ui.Key(f, Keys.Control | Keys.Enter);
 					}),
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
@@ -244,6 +247,7 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					})));
 				Assert.Equal(new List<int> { 7, 7, 15061 }, host.HelpShown);
 				Assert.Equal(1L, host.Count("TProto WHERE ProtoID = 13"));
+				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 16 AND TValue = 'Новый элемент'"));
 
 				Assert.False(host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
 				{
