@@ -90,9 +90,21 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					Ui.Click(f, "bCancel");
 				})));
 				Assert.Equal(0L, host.Count("TProto WHERE ProtoID = 14"));
+
+				// closing the window with unsaved changes asks: Cancel stays, Yes saves
+				Assert.True(host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						Ui.Click(f, "bnProtoAddNewItem");
+						f.Close();
+					}),
+					Ui.Answer(DialogResult.Cancel),
+					Ui.On<ProtoLibEditorDlg>(f => f.Close()),
+					Ui.Answer(DialogResult.Yes)));
+				Assert.Equal(1L, host.Count("TProto WHERE ProtoID = 14"));
 			}
 		}
-	
+
 		[Fact]
 		public void SwitchingLibraryFiltersPrototypesTypesAndDefaultFlag()
 		{
@@ -181,7 +193,7 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 				Assert.Equal(0L, host.Count("TProtoPar WHERE ParID = 103"));
 			}
 		}
-	
+
 		[Fact]
 		public void LayoutLibraryAndPrototypeAreRestoredOnTheNextRun()
 		{

@@ -173,7 +173,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 20"));
 			}
 		}
-	
+
 		static void EditSort(Form f, string value, string text)
 		{
 			DataGridView grid = Grid(f, "dgvProtoSubst");
