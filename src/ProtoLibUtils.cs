@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data.OleDb;
 
@@ -74,7 +75,7 @@ namespace WFDialogsProtoLibs
 	/// DataView, принимая добавленную запись, ещё раз сообщает ItemAdded; код диалогов заполняет
 	/// Current. В .NET эти исправления ничего не меняют.
 	/// </summary>
-	public class AddNewBindingSource : BindingSource
+	internal class AddNewBindingSource : BindingSource
 	{
 		object m_Added;
 
@@ -86,14 +87,14 @@ namespace WFDialogsProtoLibs
 			return o;
 		}
 
-		protected override void OnListChanged(System.ComponentModel.ListChangedEventArgs e)
+		protected override void OnListChanged(ListChangedEventArgs e)
 		{
-			if (e.ListChangedType == System.ComponentModel.ListChangedType.ItemAdded && m_Added != null && e.NewIndex < Count && this[e.NewIndex] == m_Added)
+			if (e.ListChangedType == ListChangedType.ItemAdded && m_Added != null && e.NewIndex < Count && this[e.NewIndex] == m_Added)
 			{
 				m_Added = null;
-				e = new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged, e.NewIndex);
+				e = new ListChangedEventArgs(ListChangedType.ItemChanged, e.NewIndex);
 			}
-			bool moveCurrent = e.ListChangedType == System.ComponentModel.ListChangedType.ItemMoved && e.OldIndex == Position;
+			bool moveCurrent = e.ListChangedType == ListChangedType.ItemMoved && e.OldIndex == Position;
 			base.OnListChanged(e);
 			if (moveCurrent)
 				Position = e.NewIndex;
@@ -108,25 +109,25 @@ namespace WFDialogsProtoLibs
 	/// ошибкой), а грид из Mono пишет ячейку в строку сразу, и связь по двум полям проверяется до
 	/// того, как записано второе; в .NET всё это делают сама ячейка и грид.
 	/// </summary>
-	public class ProtoComboBoxCell : DataGridViewComboBoxCell
+	internal class ProtoComboBoxCell : DataGridViewComboBoxCell
 	{
 		protected override bool SetValue(int rowIndex, object value)
 		{
-			System.ComponentModel.IEditableObject row = rowIndex < 0 ? null : DataGridView.Rows[rowIndex].DataBoundItem as System.ComponentModel.IEditableObject;
+			IEditableObject row = rowIndex < 0 ? null : DataGridView.Rows[rowIndex].DataBoundItem as IEditableObject;
 			if (row != null)
 				row.BeginEdit();
 			return base.SetValue(rowIndex, value);
 		}
 
 		protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
-			System.ComponentModel.TypeConverter valueTypeConverter, System.ComponentModel.TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+			TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
 		{
 			object text;
 			return Lookup(value, true, out text) ? text : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
 		}
 
 		public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
-			System.ComponentModel.TypeConverter formattedValueTypeConverter, System.ComponentModel.TypeConverter valueTypeConverter)
+			TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
 		{
 			object value;
 			return Lookup(formattedValue, false, out value) ? value : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
@@ -152,7 +153,7 @@ namespace WFDialogsProtoLibs
 
 		static object Member(object item, string name)
 		{
-			System.ComponentModel.PropertyDescriptor p = String.IsNullOrEmpty(name) ? null : System.ComponentModel.TypeDescriptor.GetProperties(item).Find(name, true);
+			PropertyDescriptor p = String.IsNullOrEmpty(name) ? null : TypeDescriptor.GetProperties(item).Find(name, true);
 			return p == null ? null : p.GetValue(item);
 		}
 	}
