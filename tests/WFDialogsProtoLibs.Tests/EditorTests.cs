@@ -27,24 +27,6 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 			return Ui.Find<DataGridView>(f, grid).Rows.Count;
 		}
 
-		static DataGridViewRow Row(Form f, string grid, string idColumn, int id)
-		{
-			foreach (DataGridViewRow r in Ui.Find<DataGridView>(f, grid).Rows)
-				if (id.Equals(r.Cells[idColumn].Value))
-					return r;
-			throw new InvalidOperationException(grid + " has no " + idColumn + " " + id);
-		}
-
-		/// <summary>
-		/// Makes the row current and selected, as a click on it does.
-		/// </summary>
-		static DataGridViewRow Select(Form f, string grid, string idColumn, int id)
-		{
-			DataGridViewRow r = Row(f, grid, idColumn, id);
-			r.DataGridView.CurrentCell = r.Cells[idColumn];
-			return r;
-		}
-
 		static List<int> OfferedTypes(Form f)
 		{
 			List<int> ids = new List<int>();
@@ -139,10 +121,10 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
 						Ui.Click(f, "bnProtoAddNewItem");
 						Ui.Click(f, "bnProtoAddNewItem");
-						Row(f, "dgvProto", "ProtoID", 13).Cells["ProtoName"].Value = "Сверло";
-						Row(f, "dgvProto", "ProtoID", 14).Cells["ProtoSort"].Value = 5;
+						Ui.Select(f, "dgvProto", "ProtoID", 13).Cells["ProtoName"].Value = "Сверло";
+						Ui.Select(f, "dgvProto", "ProtoID", 14).Cells["ProtoSort"].Value = 5;
 						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 0;
-						Select(f, "dgvProto", "ProtoID", 10);
+						Ui.Select(f, "dgvProto", "ProtoID", 10);
 						Ui.Click(f, "bnProtoDeleteItem");
 					}),
 					Ui.Answer(DialogResult.Yes),
@@ -167,13 +149,13 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
 						// a type 16 parameter shows its type's values in the default column
-						DataGridViewComboBoxCell values = (DataGridViewComboBoxCell)Row(f, "dgvProtoPar", "ParID", 101).Cells["Value"];
+						DataGridViewComboBoxCell values = (DataGridViewComboBoxCell)Ui.Select(f, "dgvProtoPar", "ParID", 101).Cells["Value"];
 						Assert.Equal(new[] { "Дерево", "Металл" }, new[] { values.Items[0].ToString(), values.Items[1].ToString() });
 
 						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
 						Ui.Click(f, "bnProtoParAddNewItem");
 						Ui.Click(f, "bnProtoParAddNewItem");
-						DataGridViewRow par = Select(f, "dgvProtoPar", "ParID", 102);
+						DataGridViewRow par = Ui.Select(f, "dgvProtoPar", "ParID", 102);
 						Assert.Equal(new object[] { 12, 2, 1, 1, 1 }, new[] { par.Cells["ProtoID"].Value, par.Cells["LibID"].Value,
 							par.Cells["ParType"].Value, par.Cells["TypeLibID"].Value, par.Cells["CategoryID"].Value });
 						par.Cells["DefValue"].Value = 5.0;
@@ -184,7 +166,7 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 						grid.EndEdit();
 						Assert.Equal(DBNull.Value, par.Cells["DefValue"].Value);
 						Assert.Equal(2, par.Cells["TypeLibID"].Value);
-						Select(f, "dgvProtoPar", "ParID", 103);
+						Ui.Select(f, "dgvProtoPar", "ParID", 103);
 						Ui.Click(f, "bnProtoParDeleteItem");
 					}),
 					Ui.Answer(DialogResult.Yes),
@@ -205,7 +187,7 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					f.Size = new Size(900, 640);
 					Ui.Find<SplitContainer>(f, "splitContainer1").SplitterDistance = 320;
 					Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
-					Select(f, "dgvProto", "ProtoID", 15);
+					Ui.Select(f, "dgvProto", "ProtoID", 15);
 					Ui.Click(f, "bCancel");
 				}));
 				host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
@@ -247,7 +229,7 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 						Assert.Equal(15061, host.HelpTopic);
 						Ui.Key(f, Keys.F1);
 						DataGridView types = Ui.Find<DataGridView>(f, "dgvProtoParType");
-						types.CurrentCell = Row(f, "dgvProtoParType", "ID", 16).Cells["ID"];
+						types.CurrentCell = Ui.Select(f, "dgvProtoParType", "ID", 16).Cells["ID"];
 						Ui.Click(f, "bnPPSAddNewItem");
 						Ui.Key(f, Keys.Control | Keys.Enter);
 					}),
@@ -283,7 +265,7 @@ INSERT INTO TProto VALUES (11, 2, 'Гайка', 'missing.png', NULL, 1, NULL, NU
 				{
 					PictureBox pic = Ui.Find<PictureBox>(f, "picProtoPic");
 					Assert.NotNull(pic.Image);
-					Select(f, "dgvProto", "ProtoID", 11);
+					Ui.Select(f, "dgvProto", "ProtoID", 11);
 					Assert.Null(pic.Image);
 					Ui.Click(f, "bCancel");
 				}));

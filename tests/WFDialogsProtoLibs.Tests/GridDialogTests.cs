@@ -9,17 +9,6 @@ namespace WFDialogsProtoLibs.Tests
 	/// </summary>
 	public class GridDialogTests
 	{
-		static DataGridViewRow Row(Form f, string grid, string column, object value)
-		{
-			foreach (DataGridViewRow r in Ui.Find<DataGridView>(f, grid).Rows)
-				if (value.Equals(r.Cells[column].Value))
-				{
-					r.DataGridView.CurrentCell = r.Cells[column];
-					return r;
-				}
-			throw new InvalidOperationException(grid + " has no " + column + " " + value);
-		}
-
 		[Fact]
 		public void CategoriesAreAddedEditedDeletedAndKeptOnOk()
 		{
@@ -33,11 +22,11 @@ namespace WFDialogsProtoLibs.Tests
 						Ui.Find<DataGridView>(f, "dgv").Columns["Category"].Width = 150;
 						Ui.Click(f, "bnAddNewItem");
 						Ui.Click(f, "bnAddNewItem");
-						DataGridViewRow two = Row(f, "dgv", "ID", 2);
+						DataGridViewRow two = Ui.Select(f, "dgv", "ID", 2);
 						two.Cells["Category"].Value = "Размеры";
 						two.Cells["Sort"].Value = 5;
 						two.Cells["Collapsed"].Value = true;
-						Row(f, "dgv", "ID", 3);
+						Ui.Select(f, "dgv", "ID", 3);
 						Ui.Click(f, "bnDeleteItem");
 					}),
 					Ui.Answer(DialogResult.Yes),
@@ -76,7 +65,7 @@ INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (103,
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
 						DataGridView pars = Ui.Find<DataGridView>(f, "dgvProtoPar");
-						DataGridViewRow kit = Row(f, "dgvProtoPar", "ParID", 102);
+						DataGridViewRow kit = Ui.Select(f, "dgvProtoPar", "ParID", 102);
 						Ui.Raise(pars, "OnCellContentClick", new DataGridViewCellEventArgs(pars.Columns["DefValue"].Index, kit.Index));
 					}),
 					Ui.On<ValueKitDlg>(f =>
@@ -88,19 +77,19 @@ INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (103,
 						DataGridViewRow added = values.CurrentRow;
 						added.Cells["TValue"].Value = "восемь";
 						added.Cells["Value"].Value = 8.0;
-						Row(f, "dgv", "Value", 6.0).Cells["TValue"].Value = "шесть!";
-						Row(f, "dgv", "Value", 5.0);
+						Ui.Select(f, "dgv", "Value", 6.0).Cells["TValue"].Value = "шесть!";
+						Ui.Select(f, "dgv", "Value", 5.0);
 						Ui.Click(f, "bnDeleteItem");
 					}),
 					Ui.Answer(DialogResult.Yes),
 					Ui.On<ValueKitDlg>(f =>
 					{
-						Row(f, "dgv", "Value", 8.0);
+						Ui.Select(f, "dgv", "Value", 8.0);
 						Ui.Click(f, "bOK");
 					}),
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
-						Assert.Equal(8.0, Row(f, "dgvProtoPar", "ParID", 102).Cells["DefValue"].Value);
+						Assert.Equal(8.0, Ui.Select(f, "dgvProtoPar", "ParID", 102).Cells["DefValue"].Value);
 						Ui.Click(f, "bOK");
 					})));
 				Assert.Equal(8.0, host.Scalar("SELECT DefValue FROM TProtoPar WHERE ParID = 102"));

@@ -272,6 +272,21 @@ namespace WFDialogsProtoLibs.Tests
 		}
 
 		/// <summary>
+		/// Makes the grid's row whose column holds the value current and selected, as a click on it does.
+		/// </summary>
+		public static DataGridViewRow Select(Form f, string grid, string column, object value)
+		{
+			foreach (DataGridViewRow r in Find<DataGridView>(f, grid).Rows)
+				if (value.Equals(r.Cells[column].Value))
+				{
+					r.DataGridView.CurrentCell = r.Cells[column];
+					r.Selected = true;
+					return r;
+				}
+			throw new InvalidOperationException(grid + " has no " + column + " " + value);
+		}
+
+		/// <summary>
 		/// Clicks a button, check box, navigator button or menu item of the form by its name.
 		/// </summary>
 		public static void Click(Control f, string name)

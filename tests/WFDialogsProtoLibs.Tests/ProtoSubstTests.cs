@@ -45,18 +45,6 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 			return values;
 		}
 
-		static DataGridViewRow Select(Form f, string grid, string column, object value)
-		{
-			foreach (DataGridViewRow r in Grid(f, grid).Rows)
-				if (value.Equals(r.Cells[column].Value))
-				{
-					r.DataGridView.CurrentCell = r.Cells[column];
-					r.Selected = true;
-					return r;
-				}
-			throw new InvalidOperationException(grid + " has no " + column + " " + value);
-		}
-
 		static void Kind(Form f, int id)
 		{
 			ComboBox kinds = Ui.Find<ComboBox>(f, "comboBoxProtoKind");
@@ -86,9 +74,9 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 						Kind(f, -100);
 						Assert.Equal(4, Column(f, "dgvProtoParType", "ID").Count);
 
-						Select(f, "dgvProtoParType", "ID", 16);
+						Ui.Select(f, "dgvProtoParType", "ID", 16);
 						Ui.Click(f, "bnPPSAddNewItem");
-						Select(f, "dgvProtoParType", "ID", 17);
+						Ui.Select(f, "dgvProtoParType", "ID", 17);
 						Ui.Click(f, "bnPPSAddNewItem");
 					}),
 					Ui.On<SelFromNomenclatureDlg>(f =>
@@ -102,7 +90,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 					Ui.On<ProtoSubstDlg>(f =>
 					{
 						Assert.Equal(new List<object> { "Сталь 40Х" }, Column(f, "dgvProtoSubst", "TValue"));
-						Select(f, "dgvProtoParType", "ID", 18);
+						Ui.Select(f, "dgvProtoParType", "ID", 18);
 						Ui.Click(f, "bnPPSAddNewItem");
 					}),
 					Ui.On<SelFromGoodsDlg>(f =>
@@ -112,15 +100,15 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 					}),
 					Ui.On<ProtoSubstDlg>(f =>
 					{
-						Select(f, "dgvProtoParType", "ID", 16);
-						Select(f, "dgvProtoSubst", "TValue", "Дерево");
+						Ui.Select(f, "dgvProtoParType", "ID", 16);
+						Ui.Select(f, "dgvProtoSubst", "TValue", "Дерево");
 						Ui.Click(f, "bnPPSDeleteItem");
 					}),
 					Ui.Answer(DialogResult.Yes),
 					Ui.On<ProtoSubstDlg>(f =>
 					{
 						// the last row of the list
-						Select(f, "dgvProtoParType", "ID", 19);
+						Ui.Select(f, "dgvProtoParType", "ID", 19);
 						Ui.Click(f, "bnPPTDeleteItem");
 					}),
 					Ui.Answer(DialogResult.Yes),
@@ -153,7 +141,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 						Assert.False(Ui.Item(f, "bnPPTAddNewItem").Enabled);
 						Assert.False(Ui.Item(f, "bnPPTDeleteItem").Enabled);
 						Assert.Equal(5, Column(f, "dgvProtoParType", "ID").Count);
-						Select(f, "dgvProtoParType", "ID", 20);
+						Ui.Select(f, "dgvProtoParType", "ID", 20);
 						Ui.Click(f, "bnPPSAddNewItem");
 						Ui.Click(f, "btnCancel");
 					}),
@@ -165,7 +153,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 				Assert.False(host.Run(true,
 					Ui.On<ProtoSubstDlg>(f =>
 					{
-						Select(f, "dgvProtoParType", "ID", 20);
+						Ui.Select(f, "dgvProtoParType", "ID", 20);
 						Ui.Click(f, "bnPPSAddNewItem");
 						Ui.Click(f, "btnCancel");
 					}),
@@ -177,7 +165,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 		static void EditSort(Form f, string value, string text)
 		{
 			DataGridView grid = Grid(f, "dgvProtoSubst");
-			grid.CurrentCell = Select(f, "dgvProtoSubst", "TValue", value).Cells["SubstSort"];
+			grid.CurrentCell = Ui.Select(f, "dgvProtoSubst", "TValue", value).Cells["SubstSort"];
 			grid.BeginEdit(true);
 			grid.EditingControl.Text = text;
 			grid.EndEdit();
@@ -201,7 +189,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "GroupsMenuItem")),
 					Ui.On<ProtoSubstDlg>(f =>
 					{
-						Select(f, "dgvProtoParType", "ID", 16);
+						Ui.Select(f, "dgvProtoParType", "ID", 16);
 						EditSort(f, "Стекло", "2");
 						Assert.Equal("Глина= Дерево=1 Камень=4 Металл=3 Стекло=2", Order(f));
 						EditSort(f, "Дерево", "3");
@@ -223,7 +211,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "GroupsMenuItem")),
 					Ui.On<ProtoSubstDlg>(f =>
 					{
-						Select(f, "dgvProtoParType", "ID", 16);
+						Ui.Select(f, "dgvProtoParType", "ID", 16);
 						DataGridView grid = Grid(f, "dgvProtoSubst");
 						BindingSource values = (BindingSource)grid.DataSource;
 						DataGridViewCellMouseEventArgs header = new DataGridViewCellMouseEventArgs(grid.Columns["TValue"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
@@ -254,11 +242,11 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 						f.Size = new Size(820, 520);
 						Ui.Find<SplitContainer>(f, "splitContainer1").SplitterDistance = 320;
 						Kind(f, 1);
-						Select(f, "dgvProtoParType", "ID", 16);
+						Ui.Select(f, "dgvProtoParType", "ID", 16);
 						DataGridView grid = Grid(f, "dgvProtoSubst");
 						grid.Columns["TValue"].Width = 160;
 						Ui.Raise(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(grid.Columns["TValue"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
-						Select(f, "dgvProtoSubst", "TValue", "Металл");
+						Ui.Select(f, "dgvProtoSubst", "TValue", "Металл");
 						Ui.Click(f, "btnOK");
 					}),
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "GroupsMenuItem")),
