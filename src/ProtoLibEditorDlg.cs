@@ -172,6 +172,8 @@ namespace WFDialogsProtoLibs
 			m_BSProtoPar.DataSource		=	m_ProtoDS.Tables["TProtoPar"];
 			dgvProtoPar.DataSource		=	m_BSProtoPar;
 			bnProtoPar.BindingSource	=	m_BSProtoPar;
+			// Грид из Mono не сообщает RowsAdded о строках, построенных заново из источника данных
+			m_BSProtoPar.ListChanged	+=	new System.ComponentModel.ListChangedEventHandler(m_BSProtoPar_ListChanged);
 
 			FillTProtoParSubst();
 			m_BSProtoParSubst.DataSource	=	m_ProtoDS.Tables["TProtoParSubst"];
@@ -1974,8 +1976,10 @@ namespace WFDialogsProtoLibs
 			{
 				// Parameters of type ValueKit (4) have their value set in a separate dialog. Their
 				// DefValue cell becomes a button that opens it, and the stored value is copied
-				// across because a new cell starts empty.
-				if	(dgvProtoPar.Rows[i].Cells["ParType"].Value	!=	null  && dgvProtoPar.Rows[i].Cells["ParType"].Value	!=	System.DBNull.Value  && (int)dgvProtoPar.Rows[i].Cells["ParType"].Value	== ValueKit)
+				// across because a new cell starts empty. A cell that is already a button stays: under
+				// .NET the rebuilt rows come here twice, from the grid and from m_BSProtoPar_ListChanged.
+				if	(dgvProtoPar.Rows[i].Cells["ParType"].Value	!=	null  && dgvProtoPar.Rows[i].Cells["ParType"].Value	!=	System.DBNull.Value  && (int)dgvProtoPar.Rows[i].Cells["ParType"].Value	== ValueKit
+					&& !(dgvProtoPar.Rows[i].Cells["DefValue"] is DataGridViewButtonCell))
 				{
 					object	o	=	dgvProtoPar.Rows[i].Cells["DefValue"].Value;
 					dgvProtoPar.Rows[i].Cells["DefValue"]	=	new	DataGridViewButtonCell();
@@ -1985,6 +1989,14 @@ namespace WFDialogsProtoLibs
 			}
 		}
 		
+		// Список параметров перестроен (фильтр, сортировка): его строки проходят через
+		// dgvProtoPar_RowsAdded, как в .NET, где грид сам сообщает о них RowsAdded
+		private void m_BSProtoPar_ListChanged(object sender, System.ComponentModel.ListChangedEventArgs e)
+		{
+			if (e.ListChangedType == System.ComponentModel.ListChangedType.Reset)
+				dgvProtoPar_RowsAdded(dgvProtoPar, new DataGridViewRowsAddedEventArgs(0, dgvProtoPar.Rows.Count));
+		}
+
 		private void dgvProtoPar_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
 			if	(dgvProtoPar.Columns[e.ColumnIndex].Name == "DefValue" &&

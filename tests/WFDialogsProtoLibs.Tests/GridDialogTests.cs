@@ -55,6 +55,7 @@ namespace WFDialogsProtoLibs.Tests
 		{
 			using (Host host = new Host(@"
 INSERT INTO TProto VALUES (10, 1, 'Болт', NULL, NULL, 1, NULL, NULL);
+INSERT INTO TProto VALUES (11, 2, 'Гайка', NULL, NULL, 1, NULL, NULL);
 INSERT INTO TProtoPar (ParID, ProtoID, ParName, ParType, DefValue, ParSort, CategoryID, LibID, TypeLibID) VALUES (102, 10, 'Kit', 4, 5, 1, 1, 1, 1);
 INSERT INTO TProtoPar (ParID, ProtoID, ParName, ParType, DefValue, ParSort, CategoryID, LibID, TypeLibID) VALUES (103, 10, 'Kit2', 4, 7, 2, 1, 1, 1);
 INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (102, 5, 'пять', 1, 1);
@@ -65,7 +66,11 @@ INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (103,
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
 						DataGridView pars = Ui.Find<DataGridView>(f, "dgvProtoPar");
+						// once a prototype is selected, the default of its type-4 parameters is the button
+						Ui.Select(f, "dgvProto", "ProtoID", 11);
+						Ui.Select(f, "dgvProto", "ProtoID", 10);
 						DataGridViewRow kit = Ui.Select(f, "dgvProtoPar", "ParID", 102);
+						Assert.IsType<DataGridViewButtonCell>(kit.Cells["DefValue"]);
 						Ui.Raise(pars, "OnCellContentClick", new DataGridViewCellEventArgs(pars.Columns["DefValue"].Index, kit.Index));
 					}),
 					Ui.On<ValueKitDlg>(f =>
