@@ -758,17 +758,15 @@ namespace WFDialogsProtoLibs
         private void comboBoxProtoKind_SelectedIndexChanged(object sender, EventArgs e)
         {
             OneKind TypeOK = (OneKind)comboBoxProtoKind.SelectedItem;
-            // Shows library 1 together with this dialog's library, and every library when the
-            // dialog has none (opened alone).
-            string Libs = m_LibID > 0 ? string.Format("(LibID={0} OR LibID={1}) and ", 1, m_LibID) : "";
             if (TypeOK.ID == -100)
             {
-                // -100 means any kind with KindID >= 0.
-                m_BSProtoParType.Filter = Libs + "KindID >= 0";
+                // Shows library 1 together with this dialog's library. -100 means any kind with
+                // KindID >= 0.
+                m_BSProtoParType.Filter = string.Format("(LibID={0} OR LibID={1}) and KindID >= 0", 1, m_LibID);
             }
             else
             {
-                m_BSProtoParType.Filter = Libs + string.Format("KindID = {0} ", TypeOK.ID);
+                m_BSProtoParType.Filter = string.Format("(LibID={0} OR LibID={1}) and KindID = {2} ", 1, m_LibID, TypeOK.ID);
             }
             // The value navigator is disabled when no type matches the filter.
             bnProtoSubst.Enabled = m_BSProtoParType.Count > 0;

@@ -140,25 +140,27 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 					{
 						Assert.False(Ui.Item(f, "bnPPTAddNewItem").Enabled);
 						Assert.False(Ui.Item(f, "bnPPTDeleteItem").Enabled);
-						Assert.Equal(5, Column(f, "dgvProtoParType", "ID").Count);
-						Ui.Select(f, "dgvProtoParType", "ID", 20);
+						// alone, only library 1's types: all but type 20 of library 2
+						Assert.Equal(4, Column(f, "dgvProtoParType", "ID").Count);
+						Assert.DoesNotContain(20, Column(f, "dgvProtoParType", "ID"));
+						Ui.Select(f, "dgvProtoParType", "ID", 19);
 						Ui.Click(f, "bnPPSAddNewItem");
 						Ui.Click(f, "btnCancel");
 					}),
 					Ui.Answer(DialogResult.Cancel),
 					Ui.On<ProtoSubstDlg>(f => Ui.Key(f, Keys.Escape)),
 					Ui.Answer(DialogResult.Yes)));
-				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 20 AND LibID = 2 AND TValue = 'Новый элемент'"));
+				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 19 AND LibID = 1 AND TValue = 'Новый элемент'"));
 
 				Assert.False(host.Run(true,
 					Ui.On<ProtoSubstDlg>(f =>
 					{
-						Ui.Select(f, "dgvProtoParType", "ID", 20);
+						Ui.Select(f, "dgvProtoParType", "ID", 19);
 						Ui.Click(f, "bnPPSAddNewItem");
 						Ui.Click(f, "btnCancel");
 					}),
 					Ui.Answer(DialogResult.No)));
-				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 20"));
+				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 19"));
 			}
 		}
 
