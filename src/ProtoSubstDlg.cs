@@ -107,7 +107,10 @@ namespace WFDialogsProtoLibs
             // LibID zero or less makes the type list read-only for adding and deleting.
             bnPPTAddNewItem.Enabled = m_LibID > 0;
             bnPPTDeleteItem.Enabled = m_LibID > 0;
-            dgvProtoParType.AllowUserToAddRows = m_LibID > 0;
+            // Types are added through the navigator only, as in the editor's grids: Mono's grid adds
+            // a row as soon as its new-row placeholder becomes current (Enter on the last row, a
+            // type added to an empty list).
+            dgvProtoParType.AllowUserToAddRows = false;
             // Without a library the navigator does not own the add button: Mono's BindingNavigator
             // enables its AddNewItem again on every refresh, whatever was set above.
             if (m_LibID <= 0) bnProtoParType.AddNewItem = null;
@@ -577,9 +580,6 @@ namespace WFDialogsProtoLibs
             // Selects from the whole table by ID, so the row is found even if the grid's filter or
             // sort has changed.
             DataRow[] drs = m_ProtoDS.Tables["TProtoParType"].Select("ID=" + TypeID.ToString());
-            // The grid gives up its current cell first: Mono's grid otherwise moves it onto the new
-            // row's placeholder when the last row goes, and raises UserAddedRow for it.
-            dgvProtoParType.CurrentCell = null;
             foreach (DataRow dr in drs)
             {
                 dr.Delete();

@@ -299,9 +299,10 @@ namespace WFDialogsProtoLibs.Tests
 		}
 
 		/// <summary>
-		/// Raises an event of the control through its protected On... method, as a user's action does.
+		/// Raises an event of the control through its protected On... method, as a user's action does,
+		/// or hands it a key through its own Process...Key.
 		/// </summary>
-		public static void Raise(Control c, string method, EventArgs e)
+		public static void Raise(Control c, string method, object e)
 		{
 			c.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null)
 				.Invoke(c, new object[] { e });

@@ -115,6 +115,13 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 					Ui.On<ProtoSubstDlg>(f =>
 					{
 						Ui.Click(f, "bnPPTAddNewItem");
+						// the new type is named in its cell and confirmed with Enter
+						DataGridView types = Grid(f, "dgvProtoParType");
+						types.CurrentCell = types.CurrentRow.Cells["Name"];
+						types.BeginEdit(true);
+						types.EditingControl.Text = "Резьба";
+						Ui.Raise(types, "ProcessDialogKey", Keys.Enter);
+						Assert.Equal("Резьба", types.CurrentRow.Cells["Name"].Value);
 						Ui.Click(f, "btnOK");
 					}),
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK"))));
@@ -124,7 +131,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 17"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 17 AND Value = 2 AND TValue = 'Сталь 40Х' AND LibID = 1"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 18 AND Value = 2 AND TValue = 'Гайка М10'"));
-				Assert.Equal(1L, host.Count("TProtoParType WHERE ID = 21 AND LibID = 1 AND KindID = 1"));
+				Assert.Equal(1L, host.Count("TProtoParType WHERE ID = 21 AND LibID = 1 AND KindID = 1 AND Name = 'Резьба'"));
 				Assert.Equal(0L, host.Count("TProtoParType WHERE ID = 19"));
 				Assert.Equal(7L, host.Count("TProtoParType"));
 			}
