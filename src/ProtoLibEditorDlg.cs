@@ -980,7 +980,7 @@ namespace WFDialogsProtoLibs
 					m_BSProtoSubst.Filter	=	"";
 					m_BSProtoSubst.Sort		=	"";
 					cb.Value				=	row.Cells["DefValue"].Value;
-					row.Cells["Value"]		=	cb;
+					ProtoLibUtils.SetCell(row, "Value", cb);
 				}
 				else
 				{
@@ -1982,7 +1982,7 @@ namespace WFDialogsProtoLibs
 					&& !(dgvProtoPar.Rows[i].Cells["DefValue"] is DataGridViewButtonCell))
 				{
 					object	o	=	dgvProtoPar.Rows[i].Cells["DefValue"].Value;
-					dgvProtoPar.Rows[i].Cells["DefValue"]	=	new	DataGridViewButtonCell();
+					ProtoLibUtils.SetCell(dgvProtoPar.Rows[i], "DefValue", new	DataGridViewButtonCell());
 					((DataGridViewButtonCell)this.dgvProtoPar.Rows[i].Cells["DefValue"]).FlatStyle = FlatStyle.Popup;
 					dgvProtoPar.Rows[i].Cells["DefValue"].Value	= 	o;
 				}

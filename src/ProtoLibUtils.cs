@@ -211,6 +211,19 @@ namespace WFDialogsProtoLibs
 				col.ValueMember = valueMember;
 			}
 		}
+
+		/// <summary>
+		/// Ставит в строку грида ячейку на место ячейки колонки. Индексатор DataGridViewCellCollection
+		/// из Mono вставляет ячейку перед прежней, и ячейки следующих колонок сдвигаются на одну
+		/// вправо: прежняя ячейка убирается. В .NET индексатор ячейку заменяет.
+		/// </summary>
+		public static void SetCell(DataGridViewRow row, string columnName, DataGridViewCell cell)
+		{
+			DataGridViewCell old = row.Cells[columnName];
+			row.Cells[columnName] = cell;
+			if (row.Cells.Contains(old))
+				row.Cells.Remove(old);
+		}
 	}
 	//--- AdaBuild ----------------------------
 	/// <summary>

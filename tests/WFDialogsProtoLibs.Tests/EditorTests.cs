@@ -143,14 +143,22 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 		[Fact]
 		public void ParametersAreAddedRetypedAndDeleted()
 		{
-			using (Host host = new Host(TwoLibraries))
+			using (Host host = new Host(TwoLibraries + "INSERT INTO TProtoCategory VALUES (2, 'Размеры', 0, 2);"))
 			{
 				Assert.True(host.Run(false,
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
-						// a type 16 parameter shows its type's values in the default column
-						DataGridViewComboBoxCell values = (DataGridViewComboBoxCell)Ui.Select(f, "dgvProtoPar", "ParID", 101).Cells["Value"];
+						// a type 16 parameter shows its type's values in the default column, and its
+						// later columns keep their own cells: its category is picked from the list, and the row left
+						DataGridViewRow d = Ui.Select(f, "dgvProtoPar", "ParID", 101);
+						DataGridViewComboBoxCell values = (DataGridViewComboBoxCell)d.Cells["Value"];
 						Assert.Equal(new[] { "Дерево", "Металл" }, new[] { values.Items[0].ToString(), values.Items[1].ToString() });
+						d.DataGridView.CurrentCell = d.Cells["CategoryID"];
+						d.DataGridView.BeginEdit(false);
+						ComboBox categories = (ComboBox)d.DataGridView.EditingControl;
+						categories.SelectedIndex = categories.FindStringExact("Размеры");
+						d.DataGridView.EndEdit();
+						Ui.Select(f, "dgvProtoPar", "ParID", 100);
 
 						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
 						Ui.Click(f, "bnProtoParAddNewItem");
@@ -173,6 +181,7 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK"))));
 				Assert.Equal(1L, host.Count("TProtoPar WHERE ParID = 102 AND ProtoID = 12 AND ParType = 20 AND TypeLibID = 2 AND DefValue IS NULL"));
 				Assert.Equal(0L, host.Count("TProtoPar WHERE ParID = 103"));
+				Assert.Equal(1L, host.Count("TProtoPar WHERE ParID = 101 AND CategoryID = 2"));
 			}
 		}
 
