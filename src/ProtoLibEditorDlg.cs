@@ -1870,9 +1870,30 @@ namespace WFDialogsProtoLibs
 
 		private void ReadACF()
 		{
+			int	x, y, width, height;
+
 			string s = "ProtoLibEditorDlg";
 
-			ProtoLibUtils.ReadFormPlace(this, s, m_AcfGetIntEvent);
+			x = m_AcfGetIntEvent.Invoke(s + ".Form.Location.X", Location.X);
+			y = m_AcfGetIntEvent.Invoke(s + ".Form.Location.Y", Location.Y);
+			width = m_AcfGetIntEvent.Invoke(s + ".Form.Width", Width);
+			height = m_AcfGetIntEvent.Invoke(s + ".Form.Height", Height);
+
+			// The restored window is clipped to the primary screen's working area. Size is limited
+			// first, then position. For example, on a 1920-wide area a width of 2000 becomes 1920,
+			// and x = 100 then gives 100 + 1920 > 1920, so x becomes 0.
+			int screenW = Screen.PrimaryScreen.WorkingArea.Width;
+			int screenH = Screen.PrimaryScreen.WorkingArea.Height;
+			if (width > screenW) width = screenW;
+			if (height > screenH) height = screenH;
+			if (x < 0 || (x + width) < 0) x = 0;
+			if (x > screenW || (x + width) > screenW) x = screenW - width;
+			if (y < 0 || (y + height) < 0) y = 0;
+			if (y > screenH || (y + height) > screenH) y = screenH - height;
+			
+			Location = new Point(x, y);
+			Width = width;
+			Height = height;
 
 			SetSpliterDistance(splitContainer1, m_AcfGetIntEvent.Invoke(s + ".SplitterDistance1", splitContainer1.SplitterDistance));
 			int ii = m_AcfGetIntEvent.Invoke(s + ".cmbProtoLib.SelectedIndex", cmbProtoLib.SelectedIndex);

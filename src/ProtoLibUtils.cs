@@ -161,9 +161,8 @@ namespace WFDialogsProtoLibs
 	internal class ProtoLibUtils
 	{
 		/// <summary>
-		/// Место и размер окна из настроек; окно возвращается в пределы рабочей области экрана:
-		/// сначала ограничивается размер, затем место. Например, ширина 2000 на экране шириной 1920
-		/// становится 1920 при x = 0, а окно за правым краем сдвигается влево, чтобы x + w = W.
+		/// Место и размер окна из настроек; окно возвращается в пределы рабочей области экрана,
+		/// как в ProtoSubstDlg.ReadACF.
 		/// </summary>
 		public static void ReadFormPlace(Form F, string Name, AcfGetIntEventHandler AcfGetIntEvent)
 		{

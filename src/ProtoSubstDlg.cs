@@ -425,7 +425,26 @@ namespace WFDialogsProtoLibs
             string Name = "ProtoSubstDlg";
             if (OnInit)
             {
-                ProtoLibUtils.ReadFormPlace(this, Name, m_AcfGetIntEvent);
+                int x = m_AcfGetIntEvent(Name + ".Form.Location.X", this.Location.X);
+                int y = m_AcfGetIntEvent(Name + ".Form.Location.Y", this.Location.Y);
+                int w = m_AcfGetIntEvent(Name + ".Form.Width", this.Width);
+                int h = m_AcfGetIntEvent(Name + ".Form.Height", this.Height);
+
+                // Clamps the saved window to the primary working area. Example: a width of 2000 on
+                // a 1920 screen becomes 1920 with x = 0. A window past the right edge is moved
+                // left so that x + w = W.
+                int W = Screen.PrimaryScreen.WorkingArea.Width;
+                int H = Screen.PrimaryScreen.WorkingArea.Height;
+                if (w > W) w = W;
+                if (h > H) h = H;
+                if (x < 0 || (x + w) < 0) x = 0;
+                if (x > W || (x + w) > W) x = W - w;
+                if (y < 0 || (y + h) < 0) y = 0;
+                if (y > H || (y + h) > H) y = H - h;
+
+                this.Location = new Point(x, y);
+                this.Width = w;
+                this.Height = h;
                 SetSpliterDistance(splitContainer1, m_AcfGetIntEvent(Name + ".SplitterDistance1", splitContainer1.SplitterDistance));
                 m_KindID = m_AcfGetIntEvent(Name + ".KindID", -100);
                 m_TypeID = m_AcfGetIntEvent(Name + ".TypeID", 0);               
