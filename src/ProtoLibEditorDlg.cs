@@ -1913,7 +1913,7 @@ namespace WFDialogsProtoLibs
 
 		private void dgvProto_Leave(object sender, EventArgs e)
 		{
-
+			ProtoLibUtils.EndRowEdit(dgvProto);
 		}
 
 		private void dgvProto_CellContentClick(object sender, DataGridViewCellEventArgs e)
@@ -2070,7 +2070,7 @@ namespace WFDialogsProtoLibs
 
 		private void dgvProtoPar_Leave(object sender, EventArgs e)
 		{
-
+			ProtoLibUtils.EndRowEdit(dgvProtoPar);
 		}
 		#endregion
 

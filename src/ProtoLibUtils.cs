@@ -224,6 +224,18 @@ namespace WFDialogsProtoLibs
 			if (row.Cells.Contains(old))
 				row.Cells.Remove(old);
 		}
+
+		/// <summary>
+		/// Заканчивает правку ячейки грида и его текущей записи, когда фокус уходит из грида, как это
+		/// делает грид из .NET. Грид из Mono заканчивает правку записи только при переходе на другую
+		/// свою строку: запись, оставленная щелчком по другому элементу окна, оставалась в правке, её
+		/// не видели GetChanges и Update, а после смены фильтра EndEdit заканчивал правку другой записи.
+		/// </summary>
+		public static void EndRowEdit(DataGridView dgv)
+		{
+			dgv.EndEdit(DataGridViewDataErrorContexts.LeaveControl);
+			((BindingSource)dgv.DataSource).EndEdit();
+		}
 	}
 	//--- AdaBuild ----------------------------
 	/// <summary>

@@ -784,6 +784,7 @@ namespace WFDialogsProtoLibs
             DataGridView dgv = (DataGridView)sender;
             dgv.DefaultCellStyle.SelectionBackColor = SystemColors.Control;
             dgv.DefaultCellStyle.SelectionForeColor = SystemColors.WindowText;
+            ProtoLibUtils.EndRowEdit(dgv);
         }
 
         private void dgvProtoSubst_CellEndEdit(object sender, DataGridViewCellEventArgs e)

@@ -149,7 +149,8 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
 						// a type 16 parameter shows its type's values in the default column, and its
-						// later columns keep their own cells: its category is picked from the list, and the row left
+						// later columns keep their own cells: its category is picked from the list, and
+						// the library is switched at once: the click on the list takes the focus, the row is not left
 						DataGridViewRow d = Ui.Select(f, "dgvProtoPar", "ParID", 101);
 						DataGridViewComboBoxCell values = (DataGridViewComboBoxCell)d.Cells["Value"];
 						Assert.Equal(new[] { "Дерево", "Металл" }, new[] { values.Items[0].ToString(), values.Items[1].ToString() });
@@ -157,10 +158,10 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 						d.DataGridView.BeginEdit(false);
 						ComboBox categories = (ComboBox)d.DataGridView.EditingControl;
 						categories.SelectedIndex = categories.FindStringExact("Размеры");
-						d.DataGridView.EndEdit();
-						Ui.Select(f, "dgvProtoPar", "ParID", 100);
 
-						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
+						ComboBox library = Ui.Find<ComboBox>(f, "cmbProtoLib");
+						library.Select();
+						library.SelectedIndex = 1;
 						Ui.Click(f, "bnProtoParAddNewItem");
 						Ui.Click(f, "bnProtoParAddNewItem");
 						DataGridViewRow par = Ui.Select(f, "dgvProtoPar", "ParID", 102);

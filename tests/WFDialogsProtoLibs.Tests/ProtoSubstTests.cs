@@ -122,12 +122,21 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 						types.EditingControl.Text = "Резьба";
 						Ui.Raise(types, "ProcessDialogKey", Keys.Enter);
 						Assert.Equal("Резьба", types.CurrentRow.Cells["Name"].Value);
+
+						// a value is typed over, and OK is clicked without leaving its row: the click takes the focus
+						Ui.Select(f, "dgvProtoParType", "ID", 16);
+						DataGridView values = Grid(f, "dgvProtoSubst");
+						values.CurrentCell = Ui.Select(f, "dgvProtoSubst", "TValue", "Металл").Cells["TValue"];
+						values.BeginEdit(true);
+						values.EditingControl.Text = "Железо";
+						Ui.Find<Button>(f, "btnOK").Select();
 						Ui.Click(f, "btnOK");
 					}),
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK"))));
 
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 16 AND TValue = 'Новый элемент' AND Value = 0 AND SubstSort = 5"));
 				Assert.Equal(0L, host.Count("TProtoSubst WHERE TValue = 'Дерево'"));
+				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 16 AND Value = 2 AND TValue = 'Железо'"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 17"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 17 AND Value = 2 AND TValue = 'Сталь 40Х' AND LibID = 1"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 18 AND Value = 2 AND TValue = 'Гайка М10'"));
