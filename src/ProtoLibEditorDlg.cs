@@ -174,6 +174,8 @@ namespace WFDialogsProtoLibs
 			bnProtoPar.BindingSource	=	m_BSProtoPar;
 			// Грид из Mono не сообщает RowsAdded о строках, построенных заново из источника данных
 			m_BSProtoPar.ListChanged	+=	new System.ComponentModel.ListChangedEventHandler(m_BSProtoPar_ListChanged);
+			// ни о строках, построенных заново при создании окна
+			dgvProtoPar.DataBindingComplete	+=	new DataGridViewBindingCompleteEventHandler(dgvProtoPar_DataBindingComplete);
 
 			FillTProtoParSubst();
 			m_BSProtoParSubst.DataSource	=	m_ProtoDS.Tables["TProtoParSubst"];
@@ -1983,8 +1985,18 @@ namespace WFDialogsProtoLibs
 				{
 					object	o	=	dgvProtoPar.Rows[i].Cells["DefValue"].Value;
 					ProtoLibUtils.SetCell(dgvProtoPar.Rows[i], "DefValue", new	DataGridViewButtonCell());
-					((DataGridViewButtonCell)this.dgvProtoPar.Rows[i].Cells["DefValue"]).FlatStyle = FlatStyle.Popup;
-					dgvProtoPar.Rows[i].Cells["DefValue"].Value	= 	o;
+					// Кнопка ячейки из Mono не принимает FlatStyle.Popup и бросает исключение: там у неё обычный вид
+					try
+					{
+						((DataGridViewButtonCell)this.dgvProtoPar.Rows[i].Cells["DefValue"]).FlatStyle = FlatStyle.Popup;
+					}
+					catch (Exception)
+					{
+					}
+					// Ячейка строки из источника данных сама показывает значение записи, а грид из Mono
+					// записал бы его туда снова и пометил бы запись изменённой
+					if (!object.Equals(dgvProtoPar.Rows[i].Cells["DefValue"].Value, o))
+						dgvProtoPar.Rows[i].Cells["DefValue"].Value	= 	o;
 				}
 			}
 		}
@@ -1995,6 +2007,13 @@ namespace WFDialogsProtoLibs
 		{
 			if (e.ListChangedType == System.ComponentModel.ListChangedType.Reset)
 				dgvProtoPar_RowsAdded(dgvProtoPar, new DataGridViewRowsAddedEventArgs(0, dgvProtoPar.Rows.Count));
+		}
+
+		// Строки параметров построены заново (в Mono и при создании окна): они проходят через
+		// dgvProtoPar_RowsAdded
+		private void dgvProtoPar_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+		{
+			dgvProtoPar_RowsAdded(dgvProtoPar, new DataGridViewRowsAddedEventArgs(0, dgvProtoPar.Rows.Count));
 		}
 
 		private void dgvProtoPar_CellContentClick(object sender, DataGridViewCellEventArgs e)

@@ -66,11 +66,11 @@ INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (103,
 					Ui.On<ProtoLibEditorDlg>(f =>
 					{
 						DataGridView pars = Ui.Find<DataGridView>(f, "dgvProtoPar");
-						// once a prototype is selected, the default of its type-4 parameters is the button
-						Ui.Select(f, "dgvProto", "ProtoID", 11);
-						Ui.Select(f, "dgvProto", "ProtoID", 10);
+						// on the prototype the editor opens on, the default of its type-4 parameters is the button
 						DataGridViewRow kit = Ui.Select(f, "dgvProtoPar", "ParID", 102);
 						Assert.IsType<DataGridViewButtonCell>(kit.Cells["DefValue"]);
+						Assert.IsType<DataGridViewButtonCell>(Ui.Select(f, "dgvProtoPar", "ParID", 103).Cells["DefValue"]);
+						Ui.Select(f, "dgvProtoPar", "ParID", 102);
 						Ui.Raise(pars, "OnCellContentClick", new DataGridViewCellEventArgs(pars.Columns["DefValue"].Index, kit.Index));
 					}),
 					Ui.On<ValueKitDlg>(f =>
@@ -103,6 +103,8 @@ INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (103,
 				Assert.Equal(0L, host.Count("TProtoParSubst WHERE Value = 5"));
 				Assert.Equal(1L, host.Count("TProtoParSubst WHERE ParID = 103"));
 				Assert.True(host.Ints.ContainsKey("ValueKitDlg.dgv.ColumnWidth.TValue"));
+				// the buttons change no record: closing the window unchanged asks nothing
+				Assert.False(host.Run(false, Ui.On<ProtoLibEditorDlg>(f => f.Close())));
 			}
 		}
 	}
