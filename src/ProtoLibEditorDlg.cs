@@ -1979,7 +1979,8 @@ namespace WFDialogsProtoLibs
 				// Parameters of type ValueKit (4) have their value set in a separate dialog. Their
 				// DefValue cell becomes a button that opens it, and the stored value is copied
 				// across because a new cell starts empty. A cell that is already a button stays: under
-				// .NET the rebuilt rows come here twice, from the grid and from m_BSProtoPar_ListChanged.
+				// .NET the rebuilt rows come here more than once, from the grid, from
+				// m_BSProtoPar_ListChanged and from dgvProtoPar_DataBindingComplete.
 				if	(dgvProtoPar.Rows[i].Cells["ParType"].Value	!=	null  && dgvProtoPar.Rows[i].Cells["ParType"].Value	!=	System.DBNull.Value  && (int)dgvProtoPar.Rows[i].Cells["ParType"].Value	== ValueKit
 					&& !(dgvProtoPar.Rows[i].Cells["DefValue"] is DataGridViewButtonCell))
 				{
