@@ -194,8 +194,9 @@ namespace WFDialogsProtoLibs
                 foreach (DataGridViewRow dr in dgvProtoSubst.Rows)
                 {
                     // Value is stored as double. It is cut to int to compare with the saved
-                    // SubstID, which WriteACF also wrote as a truncated int.
-                    if ((int)(double)dr.Cells["Value"].Value == m_SubstID)
+                    // SubstID, which WriteACF also wrote as a truncated int. A row with no value
+                    // is passed over.
+                    if (dr.Cells["Value"].Value != DBNull.Value && (int)(double)dr.Cells["Value"].Value == m_SubstID)
                     {
                         dr.Selected = true;
                         dgvProtoSubst.CurrentCell = dr.Cells["Value"];
@@ -639,7 +640,7 @@ namespace WFDialogsProtoLibs
             if (dgvProtoParType.CurrentCell != null && dgvProtoParType.CurrentCell.IsInEditMode) dgvProtoParType.CurrentCell = null;  // если не сбросить, то после dgvProtoParType.Update(m_ProtoDS.Tables["TProtoParType"]); CurrentCell_Validating 
             if (dgvProtoSubst.CurrentCell != null && dgvProtoSubst.CurrentCell.IsInEditMode) dgvProtoSubst.CurrentCell = null;            // следующий вызов m_BSProtoParType.Current будет выдавать исключение НЕТ ТЕКУЩЕЙ ЗАПИСИ
             DataTable changedTable = m_ProtoDS.Tables["TProtoParType"].GetChanges();        // Во время выполнения метода PositionChanged не было пока введенной новой записи, и поэтому он не заполнялся на момент 
-            if (changedTable != null) m_RowUpdatedCnt += m_DAProtoParType.Update(changedTable);    // входа в bnPPSAddNewItem_Click.  Если есть какие либо не примененные в БД изменения, применяем их
+            if (changedTable != null) m_RowUpdatedCnt += m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");    // входа в bnPPSAddNewItem_Click.  Если есть какие либо не примененные в БД изменения, применяем их
 
             // An unsaved new substitution row is still pending, so a second one is not started.
             if (m_BSProtoSubst.Current != null && ((DataRowView)m_BSProtoSubst.Current).IsNew) return;          // Еще не сохранена предыдущая введенная запись - уходим (m_ProtoDS.Tables["TProtoSubst"].GetChanges(); не нужно)

@@ -122,6 +122,8 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 						types.EditingControl.Text = "Резьба";
 						Ui.Raise(types, "ProcessDialogKey", Keys.Enter);
 						Assert.Equal("Резьба", types.CurrentRow.Cells["Name"].Value);
+						// the new type, still unsaved, gets a value
+						Ui.Click(f, "bnPPSAddNewItem");
 
 						// a value is typed over, and OK is clicked without leaving its row: the click takes the focus
 						Ui.Select(f, "dgvProtoParType", "ID", 16);
@@ -141,6 +143,7 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 17 AND Value = 2 AND TValue = 'Сталь 40Х' AND LibID = 1"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 18 AND Value = 2 AND TValue = 'Гайка М10'"));
 				Assert.Equal(1L, host.Count("TProtoParType WHERE ID = 21 AND LibID = 1 AND KindID = 1 AND Name = 'Резьба'"));
+				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 21 AND TValue = 'Новый элемент'"));
 				Assert.Equal(0L, host.Count("TProtoParType WHERE ID = 19"));
 				Assert.Equal(7L, host.Count("TProtoParType"));
 			}
@@ -250,7 +253,8 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 		[Fact]
 		public void LayoutKindTypeValueWidthsAndSortAreRestored()
 		{
-			using (Host host = new Host(Groups))
+			// a value with no number sorts before the one that is restored
+			using (Host host = new Host(Groups + "INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, NULL, 'Глина', 5, 1);"))
 			{
 				host.Run(false,
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "GroupsMenuItem")),
