@@ -89,14 +89,13 @@ namespace WFDialogsProtoLibs
       /// </summary>
       void AddNewRec()
          {
-         // Pending rows are sent before the maximum is taken so the new ID follows what was just
-         // stored.
-         this.m_DataAdapter.Update(m_Table);
+         // Nothing is written to the database here, so that Cancel can still reject every change.
          int id = 1;
-         // The filter keeps only rows whose ID equals the maximum.
-         DataRow[] current = m_Table.Select("ID>=Max(ID)");
-         if(current.Length > 0)
-            id = (int)current[0]["ID"] + 1;
+         // Compute takes the maximum over the current rows, those not yet stored included; Mono's
+         // Select leaves them out of an aggregate in its filter.
+         object max = m_Table.Compute("Max(ID)", "");
+         if(max != DBNull.Value)
+            id = (int)max + 1;
          DataRowView drv = (DataRowView)this.m_BS.Current;
          drv["ID"] = id;
          drv.EndEdit();

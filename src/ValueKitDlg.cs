@@ -107,12 +107,11 @@ namespace WFDialogsProtoLibs
          }
 
       /// <summary>
-      /// Flushes pending edits to the adapter first, then fills the foreign keys of the row that is
-      /// current in the binding source.
+      /// Fills the foreign keys of the row that is current in the binding source. Nothing is written
+      /// to the database here: OK writes the table, Cancel rejects its changes.
       /// </summary>
       void AddNewRec()
          {
-         this.m_DataAdapter.Update(m_Table);
          // Works only while the current item is the row just added; after a sort or a move it
          // would stamp another row.
          DataRowView drv = (DataRowView)this.m_BS.Current;

@@ -42,11 +42,14 @@ namespace WFDialogsProtoLibs.Tests
 					{
 						Assert.Equal(new System.Drawing.Size(500, 400), f.Size);
 						Assert.Equal(150, Ui.Find<DataGridView>(f, "dgv").Columns["Category"].Width);
+						// an edit made before the add is dropped with it
+						Ui.Select(f, "dgv", "ID", 2).Cells["Category"].Value = "Длины";
 						Ui.Click(f, "bnAddNewItem");
 						Ui.Click(f, "bCancel");
 					}),
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK")));
 				Assert.Equal(2L, host.Count("TProtoCategory"));
+				Assert.Equal(1L, host.Count("TProtoCategory WHERE ID = 2 AND Category = 'Размеры'"));
 			}
 		}
 
@@ -103,6 +106,24 @@ INSERT INTO TProtoParSubst (ParID, Value, TValue, SubstSort, LibID) VALUES (103,
 				Assert.Equal(0L, host.Count("TProtoParSubst WHERE Value = 5"));
 				Assert.Equal(1L, host.Count("TProtoParSubst WHERE ParID = 103"));
 				Assert.True(host.Ints.ContainsKey("ValueKitDlg.dgv.ColumnWidth.TValue"));
+
+				// Cancel drops a value edited before an add, though the editor's OK commits
+				host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						DataGridView pars = Ui.Find<DataGridView>(f, "dgvProtoPar");
+						DataGridViewRow kit = Ui.Select(f, "dgvProtoPar", "ParID", 102);
+						Ui.Raise(pars, "OnCellContentClick", new DataGridViewCellEventArgs(pars.Columns["DefValue"].Index, kit.Index));
+					}),
+					Ui.On<ValueKitDlg>(f =>
+					{
+						Ui.Select(f, "dgv", "Value", 6.0).Cells["TValue"].Value = "six";
+						Ui.Click(f, "bnAddNewItem");
+						Ui.Click(f, "bCancel");
+					}),
+					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK")));
+				Assert.Equal(1L, host.Count("TProtoParSubst WHERE TValue = 'шесть!'"));
+				Assert.Equal(3L, host.Count("TProtoParSubst"));
 				// the buttons change no record: closing the window unchanged asks nothing
 				Assert.False(host.Run(false, Ui.On<ProtoLibEditorDlg>(f => f.Close())));
 			}
