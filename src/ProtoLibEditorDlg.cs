@@ -1253,9 +1253,10 @@ namespace WFDialogsProtoLibs
 				}
 
 				// Image.FromFile keeps the file locked while the image is alive. The previous
-				// image in the PictureBox is replaced without being disposed.
+				// image in the PictureBox is disposed when it is replaced.
 				Image image	=	Image.FromFile(filename);
 
+				if (picProtoPic.Image != null) picProtoPic.Image.Dispose();
 				picProtoPic.Image	=	image;
 			}
 		}
@@ -1304,6 +1305,7 @@ namespace WFDialogsProtoLibs
 
 				Image image	=	Image.FromFile(filename);
 
+				if (picProtoParPic.Image != null) picProtoParPic.Image.Dispose();
 				picProtoParPic.Image	=	image;
 			}
 			else
@@ -1951,10 +1953,10 @@ namespace WFDialogsProtoLibs
 				openFileDialog.RestoreDirectory = true;
 				if (openFileDialog.ShowDialog() == DialogResult.OK)		// Выбрали файл
 				{
-					// The chosen file must lie under ProtoPath. The stored name is the part after
-					// LibPath, so the cell holds a path relative to the library folder. The prefix
-					// check is case-insensitive.
-					if (openFileDialog.FileName.Length > m_ProtoPath.Length && openFileDialog.FileName.Substring(0, m_ProtoPath.Length).ToUpper() == m_ProtoPath.ToUpper())
+					// The chosen file must lie under LibPath. The stored name is the part after it,
+					// so the cell holds a path relative to the library folder. The prefix check is
+					// case-insensitive.
+					if (openFileDialog.FileName.Length > lpTemp.Length && openFileDialog.FileName.Substring(0, lpTemp.Length).ToUpper() == lpTemp.ToUpper())
 					{
 						filename =	openFileDialog.FileName.Substring(lpTemp.Length);
 						if (dgvProto.Columns[e.ColumnIndex].Name == "ProtoMacro")
@@ -2076,7 +2078,7 @@ namespace WFDialogsProtoLibs
 				openFileDialog.RestoreDirectory = true;
 				if (openFileDialog.ShowDialog() == DialogResult.OK)		// Выбрали файл
 				{
-					if (openFileDialog.FileName.Length > m_ProtoPath.Length && openFileDialog.FileName.Substring(0, m_ProtoPath.Length).ToUpper() == m_ProtoPath.ToUpper())
+					if (openFileDialog.FileName.Length > lpTemp.Length && openFileDialog.FileName.Substring(0, lpTemp.Length).ToUpper() == lpTemp.ToUpper())
 					{
 						filename =	openFileDialog.FileName.Substring(lpTemp.Length);
 						((DataGridView)sender).Rows[e.RowIndex].Cells[e.ColumnIndex].Value	=	filename;

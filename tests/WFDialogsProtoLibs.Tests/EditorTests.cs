@@ -267,18 +267,33 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 		{
 			using (Host host = new Host(@"
 INSERT INTO TProto VALUES (10, 1, 'Болт', 'bolt.png', NULL, 1, NULL, NULL);
-INSERT INTO TProto VALUES (11, 2, 'Гайка', 'missing.png', NULL, 1, NULL, NULL);"))
+INSERT INTO TProto VALUES (11, 2, 'Гайка', 'missing.png', NULL, 1, NULL, NULL);
+INSERT INTO TProtoLib VALUES (2, 'TECH', 'Технология', '<PROTO>/TECH', 2, 0);
+INSERT INTO TProto VALUES (12, 1, 'Фреза', NULL, NULL, 2, NULL, NULL);"))
 			{
 				using (Bitmap picture = new Bitmap(8, 8))
 					picture.Save(System.IO.Path.Combine(host.ProtoPath, "bolt.png"), System.Drawing.Imaging.ImageFormat.Png);
-				host.Run(false, Ui.On<ProtoLibEditorDlg>(f =>
-				{
-					PictureBox pic = Ui.Find<PictureBox>(f, "picProtoPic");
-					Assert.NotNull(pic.Image);
-					Ui.Select(f, "dgvProto", "ProtoID", 11);
-					Assert.Null(pic.Image);
-					Ui.Click(f, "bCancel");
-				}));
+				System.IO.Directory.CreateDirectory(System.IO.Path.Combine(host.ProtoPath, "TECH"));
+				host.Run(false,
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						PictureBox pic = Ui.Find<PictureBox>(f, "picProtoPic");
+						Assert.NotNull(pic.Image);
+						Ui.Select(f, "dgvProto", "ProtoID", 11);
+						Assert.Null(pic.Image);
+
+						// a file of the prototype folder, but outside the library's folder TECH
+						Ui.Find<ComboBox>(f, "cmbProtoLib").SelectedIndex = 1;
+						DataGridView protos = Ui.Find<DataGridView>(f, "dgvProto");
+						Ui.Raise(protos, "OnCellContentClick", new DataGridViewCellEventArgs(protos.Columns["ProtoPic"].Index, Ui.Select(f, "dgvProto", "ProtoID", 12).Index));
+					}),
+					Ui.PickFile(System.IO.Path.Combine(host.ProtoPath, "bolt.png")),
+					Ui.Answer(DialogResult.OK),
+					Ui.On<ProtoLibEditorDlg>(f =>
+					{
+						Assert.Equal(DBNull.Value, Ui.Select(f, "dgvProto", "ProtoID", 12).Cells["ProtoPic"].Value);
+						Ui.Click(f, "bCancel");
+					}));
 			}
 		}
 	}

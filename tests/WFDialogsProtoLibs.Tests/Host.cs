@@ -126,6 +126,36 @@ namespace WFDialogsProtoLibs.Tests
 			};
 		}
 
+		/// <summary>
+		/// Types the full name of a file into the open file dialog and clicks its open button.
+		/// </summary>
+		public static Step PickFile(string path)
+		{
+			return new Step
+			{
+				Name = "OpenFileDialog " + path,
+				Matches = f => f.GetType().Name == "DialogForm",
+				Act = f =>
+				{
+					foreach (ComboBox name in Controls<ComboBox>(f))
+						if (name.DropDownStyle == ComboBoxStyle.DropDown)
+							name.Text = path;
+					((Button)f.AcceptButton).PerformClick();
+				}
+			};
+		}
+
+		static IEnumerable<T> Controls<T>(Control c) where T : Control
+		{
+			foreach (Control child in c.Controls)
+			{
+				if (child is T)
+					yield return (T)child;
+				foreach (T inner in Controls<T>(child))
+					yield return inner;
+			}
+		}
+
 		static bool IsMessageBox(Form f)
 		{
 			return f.GetType().Name == "MessageBoxForm";
