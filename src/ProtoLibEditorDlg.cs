@@ -916,9 +916,9 @@ namespace WFDialogsProtoLibs
 		{
 			m_ProtoDS.Tables.Add(new DataTable("TProto"));
 
-			string	SQLSelectProtoType		=	"SELECT ProtoID, ProtoSort, ProtoName, ProtoPic, ProtoMacro,LibID, ProtoDLL, ProtoDLLFunc FROM TProto ORDER BY LibID, ProtoSort ";
+			string	SQLSelectProto		=	"SELECT ProtoID, ProtoSort, ProtoName, ProtoPic, ProtoMacro,LibID, ProtoDLL, ProtoDLLFunc FROM TProto ORDER BY LibID, ProtoSort ";
 
-			m_cmd.CommandText				=	SQLSelectProtoType;
+			m_cmd.CommandText				=	SQLSelectProto;
 			m_DAProto.SelectCommand			=	m_cmd;
 
 			
@@ -1050,9 +1050,9 @@ namespace WFDialogsProtoLibs
 		{
 			m_ProtoDS.Tables.Add(new DataTable("TProtoParSubst"));
 
-			string	SQLSelectProtoParKind	=	"SELECT ID, ParID, Value, TValue,SubstSort, LibID  From TProtoParSubst";
+			string	SQLSelectProtoParSubst	=	"SELECT ID, ParID, Value, TValue,SubstSort, LibID  From TProtoParSubst";
 
-			m_cmd.CommandText				=	SQLSelectProtoParKind;
+			m_cmd.CommandText				=	SQLSelectProtoParSubst;
 			m_DAProtoParSubst.SelectCommand =	m_cmd;
 
 			try
@@ -1111,9 +1111,9 @@ namespace WFDialogsProtoLibs
 		{
 			m_ProtoDS.Tables.Add(new DataTable("TProtoSubst"));
 
-			string	SQLSelectProtoParKind	=	"SELECT ID, ParType, Value, TValue, SubstSort, LibID  From TProtoSubst  order by SubstSort";
+			string	SQLSelectProtoSubst	=	"SELECT ID, ParType, Value, TValue, SubstSort, LibID  From TProtoSubst  order by SubstSort";
 
-			m_cmd.CommandText				=	SQLSelectProtoParKind;
+			m_cmd.CommandText				=	SQLSelectProtoSubst;
 			m_DAProtoSubst.SelectCommand	=	m_cmd;
 
 			try
@@ -1504,9 +1504,9 @@ namespace WFDialogsProtoLibs
 		{
 			// SelectedValue is the LibID of the chosen row. This cast fails if nothing is
 			// selected.
-			int	ii	=	(int)cmbProtoLib.SelectedValue;
+			int	libID	=	(int)cmbProtoLib.SelectedValue;
 			DataRow[]	foundRows;
-			foundRows	=	m_ProtoDS.Tables["TProtoLib"].Select("LibID = " + ii.ToString());
+			foundRows	=	m_ProtoDS.Tables["TProtoLib"].Select("LibID = " + libID.ToString());
 			if  ( foundRows.Length  ==  1)
 			{
 	            bool    b   =   (bool)foundRows[0]["UseAsDefault"];
@@ -2124,7 +2124,7 @@ namespace WFDialogsProtoLibs
 			try
 			{
 
-				int oldthelpid = m_GetHelpTopicEvent.Invoke();
+				int oldHelpID = m_GetHelpTopicEvent.Invoke();
 				// The help topic is switched while the value-set dialog is open, and the previous
 				// topic is put back after it closes. An exception in between skips the restore.
 				m_SetHelpTopicEvent.Invoke(15061);
@@ -2146,7 +2146,7 @@ namespace WFDialogsProtoLibs
 				// The type filter is set again because ProtoSubstDlg shares m_ProtoDS and the type
 				// adapter, and may have added types.
 				m_BSProtoParType.Filter = string.Format("LibID={0} OR LibID={1}", 1, CurrProtoLib);
-				m_SetHelpTopicEvent.Invoke(oldthelpid);
+				m_SetHelpTopicEvent.Invoke(oldHelpID);
 			}
 			catch (Exception ex)
 			{
@@ -2184,9 +2184,9 @@ namespace WFDialogsProtoLibs
 
         private void chkBxUseAsDefault_Click(object sender, EventArgs e)
         {
-            int ii = (int)cmbProtoLib.SelectedValue;
+            int libID = (int)cmbProtoLib.SelectedValue;
             DataRow[] foundRows;
-            foundRows = m_ProtoDS.Tables["TProtoLib"].Select("LibID = " + ii.ToString());
+            foundRows = m_ProtoDS.Tables["TProtoLib"].Select("LibID = " + libID.ToString());
             if (foundRows.Length == 1)
             {
                 // The flag is written straight to the TProtoLib row. It is saved with the rest on
