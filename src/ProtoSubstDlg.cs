@@ -377,16 +377,16 @@ namespace WFDialogsProtoLibs
                 m_AcfWriteIntEvent(Name + ".Form.Width", Width);
                 m_AcfWriteIntEvent(Name + ".Form.Height", Height);
                 m_AcfWriteIntEvent(Name + ".SplitterDistance1", splitContainer1.SplitterDistance);
-                OneKind TypeOK = (OneKind)comboBoxProtoKind.SelectedItem;
-                m_AcfWriteIntEvent(Name + ".KindID", TypeOK == null ? -100 : TypeOK.ID);
+                OneKind kind = (OneKind)comboBoxProtoKind.SelectedItem;
+                m_AcfWriteIntEvent(Name + ".KindID", kind == null ? -100 : kind.ID);
                 // Stores 0 when nothing is selected. Load restores a type only for IDs greater
                 // than 0.
-                int dgvIndex = dgvProtoParType.SelectedRows.Count == 0 ? 0 : (int)dgvProtoParType.SelectedRows[0].Cells["ID"].Value;
-                m_AcfWriteIntEvent(Name + ".TypeID", dgvIndex);
+                int typeID = dgvProtoParType.SelectedRows.Count == 0 ? 0 : (int)dgvProtoParType.SelectedRows[0].Cells["ID"].Value;
+                m_AcfWriteIntEvent(Name + ".TypeID", typeID);
                 // Value is a double column. An empty value is stored as 0, and the stored id is
                 // truncated to int.
-                double dgvIndex1 = dgvProtoSubst.SelectedRows.Count == 0 || dgvProtoSubst.SelectedRows[0].Cells["Value"].Value == DBNull.Value ? 0 : (double)dgvProtoSubst.SelectedRows[0].Cells["Value"].Value;
-                m_AcfWriteIntEvent(Name + ".SubstID", (int)dgvIndex1);
+                double substID = dgvProtoSubst.SelectedRows.Count == 0 || dgvProtoSubst.SelectedRows[0].Cells["Value"].Value == DBNull.Value ? 0 : (double)dgvProtoSubst.SelectedRows[0].Cells["Value"].Value;
+                m_AcfWriteIntEvent(Name + ".SubstID", (int)substID);
 
                 m_AcfWriteStringEvent(Name + ".Sort_TProtoParType", m_BSProtoParType.Sort == null ? "" : m_BSProtoParType.Sort);
                 m_AcfWriteStringEvent(Name + ".Sort_TProtoSubst", m_BSProtoSubst.Sort == null ? "" : m_BSProtoSubst.Sort);
@@ -496,9 +496,9 @@ namespace WFDialogsProtoLibs
             bIgnoreDGVProtoParTypeSelectionChange = true;
             // Substitutions are written before parameter types. Examples: the substitution rows of
             // a deleted type go out before the type itself.
-            m_RowUpdatedCnt += (int)m_DAProtoSubst.Update(m_ProtoDS, "TProtoSubst");
+            m_RowUpdatedCnt += m_DAProtoSubst.Update(m_ProtoDS, "TProtoSubst");
             m_ProtoDS.Tables["TProtoSubst"].AcceptChanges();
-            m_RowUpdatedCnt += (int)m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");
+            m_RowUpdatedCnt += m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");
             m_ProtoDS.Tables["TProtoParType"].AcceptChanges();
             bIgnoreDGVProtoParTypeSelectionChange = false;
         }
@@ -540,7 +540,7 @@ namespace WFDialogsProtoLibs
 
         private void AddNewPPTRec()
         {
-            m_RowUpdatedCnt += (int)m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");
+            m_RowUpdatedCnt += m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");
             int NewID = 1;
             // The new ID is the table's highest ID plus one, or 1 for an empty table. Pending rows
             // are saved first so the row that is still new does not disturb the maximum.
@@ -589,8 +589,8 @@ namespace WFDialogsProtoLibs
 
         private void AddNewPSRec()
         {
-            m_RowUpdatedCnt += (int)m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");
-            m_RowUpdatedCnt += (int)m_DAProtoSubst.Update(m_ProtoDS, "TProtoSubst");
+            m_RowUpdatedCnt += m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");
+            m_RowUpdatedCnt += m_DAProtoSubst.Update(m_ProtoDS, "TProtoSubst");
             DataRowView dvr = (DataRowView)m_BSProtoSubst.Current;
             dvr["LibID"] = ((DataRowView)m_BSProtoParType.Current)["LibID"];
             dvr["ParType"] = ((DataRowView)m_BSProtoParType.Current)["ID"];
@@ -758,8 +758,8 @@ namespace WFDialogsProtoLibs
 
         private void comboBoxProtoKind_SelectedIndexChanged(object sender, EventArgs e)
         {
-            OneKind TypeOK = (OneKind)comboBoxProtoKind.SelectedItem;
-            if (TypeOK.ID == -100)
+            OneKind kind = (OneKind)comboBoxProtoKind.SelectedItem;
+            if (kind.ID == -100)
             {
                 // Shows library 1 together with this dialog's library. -100 means any kind with
                 // KindID >= 0.
@@ -767,7 +767,7 @@ namespace WFDialogsProtoLibs
             }
             else
             {
-                m_BSProtoParType.Filter = string.Format("(LibID={0} OR LibID={1}) and KindID = {2} ", 1, m_LibID, TypeOK.ID);
+                m_BSProtoParType.Filter = string.Format("(LibID={0} OR LibID={1}) and KindID = {2} ", 1, m_LibID, kind.ID);
             }
             // The value navigator is disabled when no type matches the filter.
             bnProtoSubst.Enabled = m_BSProtoParType.Count > 0;
