@@ -971,10 +971,8 @@ namespace WFDialogsProtoLibs
 					// exactly the rows of this type.
 					for	(int	i	=	0; i	<	m_BSProtoSubst.Count; i++)
 					{
-						ProtoSubst1	vi; 
 						DataRowView	dr		=	(DataRowView)m_BSProtoSubst.Current;
-						vi					=	new	ProtoSubst1(dr["TValue"].ToString(),dr["Value"]);
-						cb.Items.Add(vi);
+						cb.Items.Add(new	ProtoSubstItem(dr["TValue"].ToString(),dr["Value"]));
 						m_BSProtoSubst.MoveNext();
 					}
 					// The filter and sort are cleared so other users of m_BSProtoSubst see the
@@ -1483,13 +1481,13 @@ namespace WFDialogsProtoLibs
 
 		private	void	dataGridViewProtoType_DataError(object sender, DataGridViewDataErrorEventArgs e)
 		{
-			MessageBox.Show(e.Exception.Message.ToString(), "TProto", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			MessageBox.Show(e.Exception.Message, "TProto", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			((DataGridView)sender).CancelEdit();
 		}
 
 		private	void	dataGridViewProtoPar_DataError(object sender, DataGridViewDataErrorEventArgs e)
 		{
-			MessageBox.Show(e.Exception.Message.ToString(), "TProtoPar", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			MessageBox.Show(e.Exception.Message, "TProtoPar", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			((DataGridView)sender).CancelEdit();
 		}
 

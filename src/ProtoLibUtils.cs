@@ -5,11 +5,11 @@ using System.Data.OleDb;
 
 namespace WFDialogsProtoLibs
 {
-	//--- ProtoSubst1 ------------------
+	//--- ProtoSubstItem ---------------
 	/// <summary>
 	/// Klasa sluzy do wypelniania wartoscia listy Items.
 	/// </summary>
-	public class ProtoSubst1
+	public class ProtoSubstItem
 	{
 		/// <summary>
 		/// Value is read-only after construction, so selected items keep their hidden value.
@@ -27,7 +27,7 @@ namespace WFDialogsProtoLibs
 		/// <summary>
 		/// Konstruktor, konfiguracja nazwy etykiety tekstowej i wartosci.
 		/// </summary>
-		public ProtoSubst1(string ItemName, object Value)
+		public ProtoSubstItem(string ItemName, object Value)
 		{
 			// ToString returns this name, so a list or combo box shows it as the item text; a null
 			// name shows as an empty item.
