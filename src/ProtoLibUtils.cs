@@ -107,16 +107,29 @@ namespace WFDialogsProtoLibs
 	/// строку, открытую для правки. DataGridViewComboBoxCell из Mono значение в текст и обратно не
 	/// переводит (показывает и разбирает само значение, и выбор из списка по имени кончается
 	/// ошибкой), а грид из Mono пишет ячейку в строку сразу, и связь по двум полям проверяется до
-	/// того, как записано второе; в .NET всё это делают сама ячейка и грид.
+	/// того, как записано второе; список правки из Mono начинает не с текущего элемента ячейки, а с
+	/// первого (или ни с какого), и ячейка, оставленная без выбора, получала его, а то же значение
+	/// грид из Mono пишет снова, как новое (CellValueChanged); в .NET всё это делают сама ячейка и грид.
 	/// </summary>
 	internal class ProtoComboBoxCell : DataGridViewComboBoxCell
 	{
 		protected override bool SetValue(int rowIndex, object value)
 		{
+			if (rowIndex >= 0 && Equals(GetValue(rowIndex), value))
+				return true;
 			IEditableObject row = rowIndex < 0 ? null : DataGridView.Rows[rowIndex].DataBoundItem as IEditableObject;
 			if (row != null)
 				row.BeginEdit();
 			return base.SetValue(rowIndex, value);
+		}
+
+		public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+		{
+			base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+			ComboBox comboBox = DataGridView.EditingControl as ComboBox;
+			int index = comboBox == null || !(initialFormattedValue is string) ? -1 : comboBox.FindStringExact((string)initialFormattedValue);
+			if (index >= 0)
+				comboBox.SelectedIndex = index;
 		}
 
 		protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,

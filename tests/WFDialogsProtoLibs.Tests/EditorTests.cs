@@ -154,6 +154,13 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 						DataGridViewRow d = Ui.Select(f, "dgvProtoPar", "ParID", 101);
 						DataGridViewComboBoxCell values = (DataGridViewComboBoxCell)d.Cells["Value"];
 						Assert.Equal(new[] { "Дерево", "Металл" }, new[] { values.Items[0].ToString(), values.Items[1].ToString() });
+						// its type list and its value list, opened and left without a choice, keep the type and the default
+						foreach (string column in new[] { "ParType", "Value" })
+						{
+							d.DataGridView.CurrentCell = d.Cells[column];
+							d.DataGridView.BeginEdit(false);
+							d.DataGridView.EndEdit();
+						}
 						d.DataGridView.CurrentCell = d.Cells["CategoryID"];
 						d.DataGridView.BeginEdit(false);
 						ComboBox categories = (ComboBox)d.DataGridView.EditingControl;
@@ -182,7 +189,7 @@ INSERT INTO TProtoSubst (ParType, Value, TValue, SubstSort, LibID) VALUES (16, 1
 					Ui.On<ProtoLibEditorDlg>(f => Ui.Click(f, "bOK"))));
 				Assert.Equal(1L, host.Count("TProtoPar WHERE ParID = 102 AND ProtoID = 12 AND ParType = 20 AND TypeLibID = 2 AND DefValue IS NULL"));
 				Assert.Equal(0L, host.Count("TProtoPar WHERE ParID = 103"));
-				Assert.Equal(1L, host.Count("TProtoPar WHERE ParID = 101 AND CategoryID = 2"));
+				Assert.Equal(1L, host.Count("TProtoPar WHERE ParID = 101 AND CategoryID = 2 AND ParType = 16 AND DefValue = 2"));
 			}
 		}
 
