@@ -639,6 +639,7 @@ namespace WFDialogsProtoLibs
         {
             if (dgvProtoParType.CurrentCell != null && dgvProtoParType.CurrentCell.IsInEditMode) dgvProtoParType.CurrentCell = null;  // если не сбросить, то после dgvProtoParType.Update(m_ProtoDS.Tables["TProtoParType"]); CurrentCell_Validating 
             if (dgvProtoSubst.CurrentCell != null && dgvProtoSubst.CurrentCell.IsInEditMode) dgvProtoSubst.CurrentCell = null;            // следующий вызов m_BSProtoParType.Current будет выдавать исключение НЕТ ТЕКУЩЕЙ ЗАПИСИ
+            ProtoLibUtils.EndRowEdit(dgvProtoParType);
             DataTable changedTable = m_ProtoDS.Tables["TProtoParType"].GetChanges();        // Во время выполнения метода PositionChanged не было пока введенной новой записи, и поэтому он не заполнялся на момент 
             if (changedTable != null) m_RowUpdatedCnt += m_DAProtoParType.Update(m_ProtoDS, "TProtoParType");    // входа в bnPPSAddNewItem_Click.  Если есть какие либо не примененные в БД изменения, применяем их
 

@@ -122,9 +122,19 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 						types.EditingControl.Text = "Резьба";
 						Ui.Raise(types, "ProcessDialogKey", Keys.Enter);
 						Assert.Equal("Резьба", types.CurrentRow.Cells["Name"].Value);
-						// the new type, still unsaved, gets a value
+						// its kind is picked from its list, and the new type, still unsaved, gets a value at once
+						types.CurrentCell = types.CurrentRow.Cells["KindID"];
+						types.BeginEdit(false);
+						((ComboBox)types.EditingControl).SelectedValue = 2;
 						Ui.Click(f, "bnPPSAddNewItem");
-
+					}),
+					Ui.On<SelFromNomenclatureDlg>(f =>
+					{
+						CheckOnly(f, "Сталь 45");
+						Ui.Click(f, "btnOK");
+					}),
+					Ui.On<ProtoSubstDlg>(f =>
+					{
 						// a value is typed over, and OK is clicked without leaving its row: the click takes the focus
 						Ui.Select(f, "dgvProtoParType", "ID", 16);
 						DataGridView values = Grid(f, "dgvProtoSubst");
@@ -142,8 +152,8 @@ INSERT INTO NGoods VALUES (2, 'Гайка М10');
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 17"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 17 AND Value = 2 AND TValue = 'Сталь 40Х' AND LibID = 1"));
 				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 18 AND Value = 2 AND TValue = 'Гайка М10'"));
-				Assert.Equal(1L, host.Count("TProtoParType WHERE ID = 21 AND LibID = 1 AND KindID = 1 AND Name = 'Резьба'"));
-				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 21 AND TValue = 'Новый элемент'"));
+				Assert.Equal(1L, host.Count("TProtoParType WHERE ID = 21 AND LibID = 1 AND KindID = 2 AND Name = 'Резьба'"));
+				Assert.Equal(1L, host.Count("TProtoSubst WHERE ParType = 21 AND Value = 1 AND TValue = 'Сталь 45'"));
 				Assert.Equal(0L, host.Count("TProtoParType WHERE ID = 19"));
 				Assert.Equal(7L, host.Count("TProtoParType"));
 			}
